@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+public class HPBar : UIEnergyBar
+{
+    public bool IsStartActive;
+    private void Start() {
+        gameObject.SetActive(IsStartActive);
+    }
+}
