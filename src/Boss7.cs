@@ -106,7 +106,7 @@ public class Boss7 : BaseUnit
 
 	public override void SelfDestroy()
 	{
-		if(Global.Instance.Type == GameType.Classic)
+		if(Global.Instance.Type == GameType.Campaign)
 		{
 			if (Global.Instance.Level == DataController.Instance.Data.CurrentLevel)
 			{

@@ -1,10 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using MelriLio;
 using System.Linq;
-using Com.LuisPedroFonseca.ProCamera2D;
-using Revive.Store;
 using System;
 using DG.Tweening;
 
@@ -693,14 +690,14 @@ public class GameController : MonoBehaviour
 
     public XMLUnit[] GetEnemyData(int wave)
     {
-        if (levelData[wave].Meteor == 1)
+        if (levelData[wave - 1].Meteor == 1)
         {
             List<XMLUnit> units = new List<XMLUnit>();
-            for (int i = 0; i < levelData[wave].Count; i++)
+            for (int i = 0; i < levelData[wave - 1].Count; i++)
             {
                 XMLUnit unit = new XMLUnit()
                 {
-                    HP = levelData[wave].HPBase,
+                    HP = levelData[wave - 1].HPBase,
                     Point = 1
                 };
                 units.Add(unit);

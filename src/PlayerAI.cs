@@ -160,7 +160,7 @@ public class PlayerAI : MonoBehaviour
     {
         // Each pass exits once the game leaves Playing, so the loop ends with the round and only
         // Activate restarts it.
-        if (GameController.Instance.State != GameState.Playing)
+        if (GameController.Instance.State != GameState.IsPlaying)
             yield break;
 
         yield return new WaitForSeconds(Random.Range(attackCooldown * 0.5f, attackCooldown));
@@ -175,7 +175,7 @@ public class PlayerAI : MonoBehaviour
 
     private IEnumerator CoAct()
     {
-        if (GameController.Instance.State != GameState.Playing)
+        if (GameController.Instance.State != GameState.IsPlaying)
             yield break;
 
         switch(result)

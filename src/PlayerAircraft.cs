@@ -139,7 +139,7 @@ public class PlayerAircraft : BaseUnit
     {
         // Runs once per death and only during play. ReLife moves the ship back to the "PlayerUnit"
         // layer.
-        if (IsActive && GameController.Instance.State == GameState.Playing)
+        if (IsActive && GameController.Instance.State == GameState.IsPlaying)
         {
             IsActive = false;
             gameObject.layer = LayerMask.NameToLayer("Gameplay");

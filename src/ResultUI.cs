@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using CnControls;
 using System;
 
 public class ResultUI : SimplePopup

@@ -49,7 +49,7 @@ public class StageUI : BaseScreenUI
         // assignment from CurrentLevel below has run.
         StartCoroutine("CoResetRects");
         for (int i = 0; i < levelNodes.Length; i++)
-            levelNodes[i].rating.SetUp(i);
+            levelNodes[i].rating.SetUp(DataController.Instance.Data.LevelRating[i]);
         stageScroll.verticalNormalizedPosition = DataController.Instance.Data.CurrentLevel;
     }
 
@@ -120,6 +120,14 @@ public class StageUI : BaseScreenUI
     {
         levelPanel.SetActive(false);
         bossModeUI.ShowUp(string.Empty, true, false);
+        SoundController.Instance.PlaySingle(UISfxController.Instance.SfxClickSound);
+    }
+
+    public void OnEndlessSelect()
+    {
+        Global.Instance.Type = GameType.Endless;
+        levelInfo.SetUp(1, 1, isEndlessMode: true);
+        levelInfo.ShowUp(string.Empty, true, false);
         SoundController.Instance.PlaySingle(UISfxController.Instance.SfxClickSound);
     }
     public void Update()

@@ -54,7 +54,6 @@ public class VipController : MonoBehaviour
         // One progress slot for each level entry in the JSON.
         listVipPointProcess = new float[data.vips.Count];
 
-        PlayerPrefsX.SetFloatArray("VipPointProcess", listVipPointProcess);
         if(PlayerPrefsX.GetFloatArray("VipPointProcess").Length == 0)
         { 
             listVipPointProcess = new float[data.vips.Count];

@@ -274,7 +274,7 @@ public class UnitController : MonoBehaviour
             yield return null;
         }
         yield return new WaitForSeconds(squadMoveDelay);
-        if ((int)GameController.Instance.State != (int)GameState.Play)
+        if ((int)GameController.Instance.State != (int)GameState.IsPlaying)
         {
             yield break;
         }
@@ -395,7 +395,7 @@ public class UnitController : MonoBehaviour
 
     public void CheckStageState()
     {
-        if ((IsStageClear()) && (int)GameController.Instance.State == (int)GameState.Play)
+        if ((IsStageClear()) && (int)GameController.Instance.State == (int)GameState.IsPlaying)
         {
             SquadField.DOKill();
             SquadField.transform.localPosition = Vector3.zero;

@@ -172,9 +172,13 @@ namespace ObraNor
             // The spinning flag is set by RotateWheel and cleared only by ResetWheel.
             if (!spinning)
             {
-                float rotationForSeconds = (360 * Configs.Instance.speedMultiplier) + (targetToStopOn * anglePerReward);
+                int target = targetToStopOn;
+                float rotationForSeconds = (360 * Configs.Instance.speedMultiplier) + (target * anglePerReward);
 
                 AnimateWheel(false);
+                // Slice i sits at -anglePerReward * i, so the wheel stops with slice target % rewardCount on top.
+                SelectedReward = target % rewardCount;
+                StartCoroutine(RotateWheel(Configs.Instance.duration, rotationForSeconds));
             }
         }
                

@@ -1,0 +1,7 @@
+public enum GameType
+{
+    Campaign,
+    Endless,
+    Boss,
+    Try
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Message popup for gifts, purchases and notices.
+/// </summary>
+public class GiftReceivePopup : SimplePopup
+{
+}

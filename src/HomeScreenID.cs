@@ -1,0 +1,7 @@
+public enum HomeScreenID
+{
+    None,
+    MainMenu,
+    StageMenu,
+    PVPMenu
+}

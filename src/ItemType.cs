@@ -1,0 +1,9 @@
+public enum ItemType
+{
+    UpPower,
+    Life,
+    MaxPower,
+    Shield,
+    Rocket,
+    Ship
+}

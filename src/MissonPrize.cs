@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class MissonPrize
+{
+    public MissonItemReward reward1;
+    public MissonItemReward reward2;
+}

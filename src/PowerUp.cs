@@ -1,0 +1,9 @@
+public enum PowerUp
+{
+    BulletUpgrade,
+    Life,
+    PowerMax,
+    Shield,
+    GoldMagnet,
+    Ship
+}

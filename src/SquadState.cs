@@ -1,0 +1,6 @@
+public enum SquadState
+{
+    Free,
+    In,
+    Out
+}

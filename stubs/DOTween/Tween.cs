@@ -1,0 +1,257 @@
+// Stand-in for DOTween's Tween, Tweener and Sequence types and its eases, written for running the project's code on .NET.
+using System;
+using DG.Tweening.Plugins;
+using UnityEngine;
+
+namespace DG.Tweening
+{
+    public abstract class Tween
+    {
+        internal object target;
+        internal float duration, delay;
+        internal Ease ease = Ease.OutQuad;
+        internal int loops = 1;                 // -1 = infinite
+        internal LoopType loopType;
+        internal bool speedBased, relative;
+        internal TweenCallback onUpdate, onComplete;
+        internal bool active = true;            // false once killed or completed
+        bool started;
+        float delayElapsed, elapsed;
+        int completedLoops;
+
+        internal bool TargetDestroyed => target is UnityEngine.Object o && o == null;
+
+        // Hooks for the value being tweened: capture start values, set the value at an eased position,
+        // report the distance covered (for speed-based tweens), shift for incremental loops.
+        internal virtual void Startup() { }
+        internal virtual void Apply(float easedPosition) { }
+        internal virtual float Distance() => 0f;
+        internal virtual void Increment() { }
+
+        void Begin()
+        {
+            started = true;
+            Startup();
+            if (speedBased)
+            {
+                float distance = Distance();
+                duration = distance <= 0f ? 0f : distance / duration;
+            }
+        }
+
+        internal void Update(float deltaTime)
+        {
+            if (!started)
+            {
+                delayElapsed += deltaTime;
+                if (delayElapsed < delay) return;
+                deltaTime = delayElapsed - delay;
+                Begin();
+            }
+            elapsed += deltaTime;
+            while (elapsed >= duration)
+            {
+                if (loops >= 0 && completedLoops + 1 >= loops) { Complete(); return; }
+                completedLoops++;
+                if (loopType == LoopType.Incremental) Increment();
+                if (duration <= 0f) { elapsed = 0f; break; }
+                elapsed -= duration;
+            }
+            Apply(Position(duration > 0f ? elapsed / duration : 1f));
+            onUpdate?.Invoke();
+        }
+
+        // Jumps to the end of the last loop, runs OnUpdate and OnComplete; no effect with infinite loops.
+        internal void Complete()
+        {
+            if (!active || loops < 0) return;
+            if (TargetDestroyed) { active = false; return; }
+            if (!started) Begin();
+            while (completedLoops < loops - 1)
+            {
+                completedLoops++;
+                if (loopType == LoopType.Incremental) Increment();
+            }
+            Apply(Position(1f));
+            active = false;
+            onUpdate?.Invoke();
+            onComplete?.Invoke();
+        }
+
+        float Position(float t)
+        {
+            if (loopType == LoopType.Yoyo && completedLoops % 2 == 1) t = 1f - t;
+            return Easing.Evaluate(ease, t);
+        }
+    }
+
+    public abstract class Tweener : Tween { }
+
+    // Exists so Sequence fields can be declared and killed; nothing here builds one.
+    public sealed class Sequence : Tween
+    {
+        Sequence() { }
+    }
+
+    // Tweens up to three floats (a float or int value uses x only).
+    internal sealed class ValueTweener : Tweener
+    {
+        readonly Func<Vector3> getter;
+        readonly Action<Vector3> setter;
+        readonly Vector3 endValue;
+        internal bool shortestAngles;
+        Vector3 start, change;
+
+        internal ValueTweener(object target, float duration, Vector3 endValue, Func<Vector3> getter, Action<Vector3> setter)
+        {
+            this.target = target;
+            this.duration = duration;
+            this.endValue = endValue;
+            this.getter = getter;
+            this.setter = setter;
+        }
+
+        internal override void Startup()
+        {
+            start = getter();
+            change = relative ? endValue : endValue - start;
+            if (shortestAngles && !relative)
+                change = new Vector3(Wrap(change.x), Wrap(change.y), Wrap(change.z));
+        }
+
+        static float Wrap(float angle)
+        {
+            angle %= 360f;
+            return angle > 180f ? angle - 360f : angle < -180f ? angle + 360f : angle;
+        }
+
+        internal override void Apply(float p) => setter(start + change * p);
+        internal override float Distance() => change.magnitude;
+        internal override void Increment() => start += change;
+    }
+
+    // Moves from the current position through the waypoints along straight segments, evenly by distance.
+    internal sealed class PathTweener : Tweener
+    {
+        readonly Func<Vector3> getter;
+        readonly Action<Vector3> setter;
+        readonly Vector3[] waypoints;
+        Vector3[] points;
+        float[] lengths;
+
+        internal PathTweener(object target, float duration, Vector3[] waypoints, Func<Vector3> getter, Action<Vector3> setter)
+        {
+            this.target = target;
+            this.duration = duration;
+            this.waypoints = (Vector3[])waypoints.Clone();
+            this.getter = getter;
+            this.setter = setter;
+        }
+
+        internal override void Startup()
+        {
+            var start = getter();
+            points = new Vector3[waypoints.Length + 1];
+            points[0] = start;
+            for (int i = 0; i < waypoints.Length; i++)
+                points[i + 1] = relative ? start + waypoints[i] : waypoints[i];
+            lengths = PathPlugin.CumulativeLengths(points);
+        }
+
+        internal override void Apply(float p) => setter(PathPlugin.Evaluate(points, lengths, p));
+        internal override float Distance() => lengths[lengths.Length - 1];
+
+        internal override void Increment()
+        {
+            var shift = points[points.Length - 1] - points[0];
+            for (int i = 0; i < points.Length; i++) points[i] += shift;
+        }
+    }
+
+    // Standard easing curves over t in [0, 1].
+    internal static class Easing
+    {
+        const float Overshoot = 1.70158f;
+
+        internal static float Evaluate(Ease ease, float t)
+        {
+            switch (ease)
+            {
+                case Ease.Linear: return t;
+                case Ease.InSine: return 1f - MathF.Cos(t * MathF.PI / 2f);
+                case Ease.OutSine: return MathF.Sin(t * MathF.PI / 2f);
+                case Ease.InOutSine: return -(MathF.Cos(MathF.PI * t) - 1f) / 2f;
+                case Ease.InQuad: case Ease.OutQuad: case Ease.InOutQuad: return Power(ease - Ease.InQuad, 2, t);
+                case Ease.InCubic: case Ease.OutCubic: case Ease.InOutCubic: return Power(ease - Ease.InCubic, 3, t);
+                case Ease.InQuart: case Ease.OutQuart: case Ease.InOutQuart: return Power(ease - Ease.InQuart, 4, t);
+                case Ease.InQuint: case Ease.OutQuint: case Ease.InOutQuint: return Power(ease - Ease.InQuint, 5, t);
+                case Ease.InExpo: return t <= 0f ? 0f : MathF.Pow(2f, 10f * t - 10f);
+                case Ease.OutExpo: return t >= 1f ? 1f : 1f - MathF.Pow(2f, -10f * t);
+                case Ease.InOutExpo:
+                    return t <= 0f ? 0f : t >= 1f ? 1f
+                        : t < 0.5f ? MathF.Pow(2f, 20f * t - 10f) / 2f : (2f - MathF.Pow(2f, -20f * t + 10f)) / 2f;
+                case Ease.InCirc: return 1f - MathF.Sqrt(1f - t * t);
+                case Ease.OutCirc: return MathF.Sqrt(1f - (t - 1f) * (t - 1f));
+                case Ease.InOutCirc:
+                    return t < 0.5f ? (1f - MathF.Sqrt(1f - 4f * t * t)) / 2f
+                        : (MathF.Sqrt(1f - (2f - 2f * t) * (2f - 2f * t)) + 1f) / 2f;
+                case Ease.InElastic: return 1f - Evaluate(Ease.OutElastic, 1f - t);
+                case Ease.OutElastic:
+                    return t <= 0f ? 0f : t >= 1f ? 1f
+                        : MathF.Pow(2f, -10f * t) * MathF.Sin((10f * t - 0.75f) * 2f * MathF.PI / 3f) + 1f;
+                case Ease.InOutElastic:
+                    return t < 0.5f ? Evaluate(Ease.InElastic, 2f * t) / 2f : 0.5f + Evaluate(Ease.OutElastic, 2f * t - 1f) / 2f;
+                case Ease.InBack: return t * t * ((Overshoot + 1f) * t - Overshoot);
+                case Ease.OutBack: return 1f - Evaluate(Ease.InBack, 1f - t);
+                case Ease.InOutBack:
+                    return t < 0.5f ? Evaluate(Ease.InBack, 2f * t) / 2f : 0.5f + Evaluate(Ease.OutBack, 2f * t - 1f) / 2f;
+                case Ease.InBounce: return 1f - Evaluate(Ease.OutBounce, 1f - t);
+                case Ease.OutBounce:
+                    if (t < 1f / 2.75f) return 7.5625f * t * t;
+                    if (t < 2f / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }
+                    if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return 7.5625f * t * t + 0.9375f; }
+                    t -= 2.625f / 2.75f;
+                    return 7.5625f * t * t + 0.984375f;
+                case Ease.InOutBounce:
+                    return t < 0.5f ? Evaluate(Ease.InBounce, 2f * t) / 2f : 0.5f + Evaluate(Ease.OutBounce, 2f * t - 1f) / 2f;
+                default: return Evaluate(Ease.OutQuad, t);   // Unset: DOTween's default ease
+            }
+        }
+
+        // kind: 0 = In, 1 = Out, 2 = InOut, for t^power curves.
+        static float Power(int kind, int power, float t)
+        {
+            if (kind == 0) return MathF.Pow(t, power);
+            if (kind == 1) return 1f - MathF.Pow(1f - t, power);
+            return t < 0.5f ? MathF.Pow(2f, power - 1) * MathF.Pow(t, power) : 1f - MathF.Pow(2f - 2f * t, power) / 2f;
+        }
+    }
+}
+
+namespace DG.Tweening.Plugins
+{
+    // Polyline maths for path tweens (CatmullRom paths are run as straight segments too).
+    public static class PathPlugin
+    {
+        internal static float[] CumulativeLengths(Vector3[] points)
+        {
+            var lengths = new float[points.Length];
+            for (int i = 1; i < points.Length; i++)
+                lengths[i] = lengths[i - 1] + (points[i] - points[i - 1]).magnitude;
+            return lengths;
+        }
+
+        // Point at fraction p of the total length; p outside [0, 1] extends the first or last segment.
+        internal static Vector3 Evaluate(Vector3[] points, float[] lengths, float p)
+        {
+            float total = lengths[lengths.Length - 1];
+            if (total <= 0f) return points[points.Length - 1];
+            float d = p * total;
+            int i = 1;
+            while (i < points.Length - 1 && (lengths[i] < d || lengths[i] == lengths[i - 1])) i++;
+            while (i > 1 && lengths[i] == lengths[i - 1]) i--;
+            float segment = lengths[i] - lengths[i - 1];
+            return points[i - 1] + (points[i] - points[i - 1]) * ((d - lengths[i - 1]) / segment);
+        }
+    }
+}

@@ -1,0 +1,183 @@
+// Stand-in for Unity's engine API (coroutines and yield instructions)
+// written for running the project's code on .NET.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class YieldInstruction { }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour owner;
+        internal IEnumerator routine;
+        internal string methodName;
+        internal bool done;
+        internal WaitKind kind;
+        internal double until;
+        internal int frame;
+        internal object waitObject;
+        internal Coroutine child;
+        internal Coroutine() { }
+    }
+
+    internal enum WaitKind { NextFrame, Scaled, Realtime, EndOfFrame, Child, Custom, Async }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current => null;
+        public bool MoveNext() => keepWaiting;
+        public virtual void Reset() { }
+    }
+
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        public float waitTime { get; set; }
+        double end = -1;
+        public WaitForSecondsRealtime(float time) { waitTime = time; }
+        public override bool keepWaiting
+        {
+            get
+            {
+                if (end < 0) end = Time.unscaledClock + waitTime;
+                if (Time.unscaledClock < end - 1e-6) return true;
+                end = -1;
+                return false;
+            }
+        }
+    }
+
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
+        public override bool keepWaiting => !predicate();
+    }
+
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
+        public override bool keepWaiting => predicate();
+    }
+
+    internal static partial class Runtime
+    {
+        internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+
+        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName)
+        {
+            if (routine == null) return null;
+            if (mb.destroyed || !mb.owner.IsLive || !mb.owner.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the game object '" + mb.name + "' is inactive!");
+                return null;
+            }
+            var co = new Coroutine { owner = mb, routine = routine, methodName = methodName };
+            coroutines.Add(co);
+            Advance(co);
+            return co;
+        }
+
+        internal static void StopCoroutines(MonoBehaviour mb, Predicate<Coroutine> match)
+        {
+            foreach (var co in coroutines.ToArray())
+                if (!co.done && co.owner == (object)mb && match(co)) Stop(co);
+        }
+
+        static void Stop(Coroutine co)
+        {
+            co.done = true;
+            if (co.child != null && co.waitObject is IEnumerator && !co.child.done) Stop(co.child);
+        }
+
+        // Runs the enumerator up to its next yield and records what it waits for.
+        static void Advance(Coroutine co)
+        {
+            bool more;
+            try { more = co.routine.MoveNext(); }
+            catch (Exception e)
+            {
+                Report(e, co.owner.GetType().Name + "." + (co.methodName ?? "coroutine"));
+                more = false;
+            }
+            if (co.done) return;
+            if (!more)
+            {
+                co.done = true;
+                return;
+            }
+            var y = co.routine.Current;
+            co.frame = Time.frameCount;
+            co.waitObject = y;
+            co.child = null;
+            switch (y)
+            {
+                case WaitForSeconds w:
+                    co.kind = WaitKind.Scaled;
+                    co.until = Time.clock + w.seconds;
+                    break;
+                case WaitForEndOfFrame _:
+                    co.kind = WaitKind.EndOfFrame;
+                    break;
+                case Coroutine c:
+                    co.kind = WaitKind.Child;
+                    co.child = c;
+                    break;
+                case WaitForSecondsRealtime r:
+                    co.kind = WaitKind.Realtime;
+                    co.until = Time.unscaledClock + r.waitTime;
+                    break;
+                case CustomYieldInstruction _:
+                    co.kind = WaitKind.Custom;
+                    break;
+                case AsyncOperation _:
+                    co.kind = WaitKind.Async;
+                    break;
+                case IEnumerator e:
+                    co.kind = WaitKind.Child;
+                    co.child = StartCoroutine(co.owner, e, co.methodName);
+                    break;
+                default:
+                    co.kind = WaitKind.NextFrame;
+                    break;
+            }
+        }
+
+        static bool Ready(Coroutine co)
+        {
+            bool later = Time.frameCount > co.frame;
+            switch (co.kind)
+            {
+                case WaitKind.Scaled: return later && Time.clock >= co.until - 1e-6;
+                case WaitKind.Realtime: return later && Time.unscaledClock >= co.until - 1e-6;
+                case WaitKind.EndOfFrame: return false;
+                case WaitKind.Child: return co.child == null || co.child.done;
+                case WaitKind.Custom: return later && !((CustomYieldInstruction)co.waitObject).keepWaiting;
+                case WaitKind.Async: return ((AsyncOperation)co.waitObject).isDone;
+                default: return later;
+            }
+        }
+
+        static void RunCoroutines(bool endOfFrame)
+        {
+            foreach (var co in coroutines.ToArray())
+            {
+                if (co.done) continue;
+                if (co.owner.destroyed || !co.owner.owner.activeInHierarchy) { co.done = true; continue; }
+                if (endOfFrame ? co.kind == WaitKind.EndOfFrame : Ready(co)) Advance(co);
+            }
+        }
+    }
+}

@@ -1,0 +1,341 @@
+// Stand-in for Unity's engine API (Object, GameObject, Component, Behaviour, MonoBehaviour)
+// written for running the project's code on .NET.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        static int nextId;
+        internal int instanceId = NewId();
+        internal static int NewId() => ++nextId;
+        internal bool destroyed, destroying;
+        string objName;
+
+        public string name { get => GetName(); set => SetName(value); }
+        internal virtual string GetName() => objName;
+        internal virtual void SetName(string value) => objName = value;
+        public int GetInstanceID() => instanceId;
+
+        internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
+        public static bool operator ==(Object a, Object b)
+        {
+            bool an = IsNull(a), bn = IsNull(b);
+            return an || bn ? an && bn : ReferenceEquals(a, b);
+        }
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        public static implicit operator bool(Object o) => !IsNull(o);
+        public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
+        public override int GetHashCode() => instanceId;
+        public override string ToString() => (name ?? "") + " (" + GetType().FullName + ")";
+
+        public static void Destroy(Object obj) => Runtime.Destroy(obj, false);
+        public static void Destroy(Object obj, float t)
+        {
+            if (t <= 0f) Runtime.Destroy(obj, false);
+            else if (!IsNull(obj)) Runtime.DestroyLater(obj, t);
+        }
+        public static void DestroyImmediate(Object obj) => Runtime.Destroy(obj, true);
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Runtime.Destroy(obj, true);
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            if (IsNull(go)) return;
+            go.transform.root.gameObject.dontDestroy = true;
+        }
+
+        public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, default, default, false);
+        public static Object Instantiate(Object original, Transform parent) => Instantiate(original, parent, false);
+        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) =>
+            Cloner.Instantiate(original, parent, instantiateInWorldSpace, default, default, false);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
+            Cloner.Instantiate(original, null, false, position, rotation, true);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) =>
+            Cloner.Instantiate(original, parent, false, position, rotation, true);
+        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
+        public static T Instantiate<T>(T original, Transform parent, bool worldSpace) where T : Object =>
+            (T)Instantiate((Object)original, parent, worldSpace);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
+            (T)Instantiate((Object)original, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
+            (T)Instantiate((Object)original, position, rotation, parent);
+
+        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+        public static Object FindObjectOfType(Type type)
+        {
+            foreach (var o in Runtime.FindObjects(type)) return o;
+            return null;
+        }
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            var list = new List<T>();
+            foreach (var o in Runtime.FindObjects(typeof(T))) list.Add((T)o);
+            return list.ToArray();
+        }
+        public static Object[] FindObjectsOfType(Type type) => new List<Object>(Runtime.FindObjects(type)).ToArray();
+    }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal readonly RectTransform rectTransform;
+        internal bool activeSelfFlag = true;
+        internal bool isAsset;
+        internal bool dontDestroy;
+        string tagValue = "Untagged";
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, Type.EmptyTypes) { }
+        public GameObject(string name, params Type[] components)
+        {
+            this.name = name;
+            rectTransform = new RectTransform { owner = this };
+            this.components.Add(rectTransform);
+            Runtime.Register(this);
+            foreach (var t in components) AddComponent(t);
+        }
+
+        internal bool IsLive => !destroyed && !isAsset;
+        public GameObject gameObject => this;
+        public Transform transform => rectTransform;
+        public string tag { get => tagValue; set => tagValue = value ?? "Untagged"; }
+        public int layer { get; set; }
+        public bool activeSelf => activeSelfFlag;
+        public bool activeInHierarchy
+        {
+            get
+            {
+                for (Transform t = rectTransform; t != null; t = t.parentTransform)
+                    if (!t.owner.activeSelfFlag) return false;
+                return true;
+            }
+        }
+        public bool isStatic { get; set; }
+        public Scene scene => SceneManager.GetActiveScene();
+
+        public void SetActive(bool value)
+        {
+            if (activeSelfFlag == value || destroyed) return;
+            bool was = activeInHierarchy;
+            activeSelfFlag = value;
+            if (was != activeInHierarchy) Runtime.SyncHierarchy(this);
+        }
+
+        public bool CompareTag(string t) => tagValue == t;
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public Component AddComponent(Type type)
+        {
+            if (destroyed) return null;
+            if (typeof(Transform).IsAssignableFrom(type)) return rectTransform;
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.owner = this;
+            components.Add(c);
+            Runtime.ComponentAdded(c);
+            return c;
+        }
+
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component GetComponent(Type type)
+        {
+            foreach (var c in components)
+                if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+            return null;
+        }
+        public Component GetComponent(string type)
+        {
+            foreach (var c in components)
+                if (!c.destroyed && c.GetType().Name == type) return c;
+            return null;
+        }
+        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
+        public T[] GetComponents<T>()
+        {
+            var list = new List<T>();
+            foreach (var c in components)
+                if (!c.destroyed && c is T t) list.Add(t);
+            return list.ToArray();
+        }
+        public Component[] GetComponents(Type type)
+        {
+            var list = new List<Component>();
+            foreach (var c in components)
+                if (!c.destroyed && type.IsInstanceOfType(c)) list.Add(c);
+            return list.ToArray();
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive = false)
+        {
+            var list = new List<Component>();
+            CollectInChildren(typeof(T), includeInactive, list, true);
+            return list.Count > 0 ? (T)(object)list[0] : default;
+        }
+        public Component GetComponentInChildren(Type type, bool includeInactive = false)
+        {
+            var list = new List<Component>();
+            CollectInChildren(type, includeInactive, list, true);
+            return list.Count > 0 ? list[0] : null;
+        }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            var list = new List<Component>();
+            CollectInChildren(typeof(T), includeInactive, list, false);
+            var result = new T[list.Count];
+            for (int i = 0; i < result.Length; i++) result[i] = (T)(object)list[i];
+            return result;
+        }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        {
+            var list = new List<Component>();
+            CollectInChildren(type, includeInactive, list, false);
+            return list.ToArray();
+        }
+
+        bool CollectInChildren(Type type, bool includeInactive, List<Component> list, bool firstOnly)
+        {
+            if (destroyed || (!includeInactive && !activeInHierarchy)) return false;
+            foreach (var c in components)
+                if (!c.destroyed && type.IsInstanceOfType(c))
+                {
+                    list.Add(c);
+                    if (firstOnly) return true;
+                }
+            foreach (var child in rectTransform.children)
+                if (child.owner.CollectInChildren(type, includeInactive, list, firstOnly) && firstOnly) return true;
+            return false;
+        }
+
+        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
+        public Component GetComponentInParent(Type type)
+        {
+            for (Transform t = rectTransform; t != null; t = t.parentTransform)
+            {
+                var c = t.owner.GetComponent(type);
+                if (c != null) return c;
+            }
+            return null;
+        }
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var list = new List<T>();
+            for (Transform t = rectTransform; t != null; t = t.parentTransform)
+                list.AddRange(t.owner.GetComponents<T>());
+            return list.ToArray();
+        }
+
+        public void SendMessage(string methodName, object value = null) => Runtime.SendMessage(this, methodName, value);
+        public void BroadcastMessage(string methodName, object value = null)
+        {
+            foreach (var t in rectTransform.SubtreeSnapshot()) Runtime.SendMessage(t.owner, methodName, value);
+        }
+
+        public static GameObject Find(string name)
+        {
+            foreach (var go in Runtime.LiveObjects())
+                if (go.name == name && go.activeInHierarchy) return go;
+            return null;
+        }
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            foreach (var go in Runtime.LiveObjects())
+                if (go.tagValue == tag && go.activeInHierarchy) return go;
+            return null;
+        }
+        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            var list = new List<GameObject>();
+            foreach (var go in Runtime.LiveObjects())
+                if (go.tagValue == tag && go.activeInHierarchy) list.Add(go);
+            return list.ToArray();
+        }
+    }
+
+    public class Component : Object
+    {
+        internal GameObject owner;
+
+        public GameObject gameObject => owner;
+        public Transform transform => owner?.transform;
+        public string tag { get => owner.tag; set => owner.tag = value; }
+        internal override string GetName() => owner?.name;
+        internal override void SetName(string value) { if (owner != null) owner.name = value; }
+        public bool CompareTag(string t) => owner.CompareTag(t);
+
+        public T GetComponent<T>() => owner.GetComponent<T>();
+        public Component GetComponent(Type type) => owner.GetComponent(type);
+        public Component GetComponent(string type) => owner.GetComponent(type);
+        public bool TryGetComponent<T>(out T component) => owner.TryGetComponent(out component);
+        public T[] GetComponents<T>() => owner.GetComponents<T>();
+        public Component[] GetComponents(Type type) => owner.GetComponents(type);
+        public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
+        public Component GetComponentInChildren(Type type, bool includeInactive = false) => owner.GetComponentInChildren(type, includeInactive);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => owner.GetComponentsInChildren(type, includeInactive);
+        public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
+        public Component GetComponentInParent(Type type) => owner.GetComponentInParent(type);
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) => owner.GetComponentsInParent<T>(includeInactive);
+        public void SendMessage(string methodName, object value = null) => owner.SendMessage(methodName, value);
+        public void BroadcastMessage(string methodName, object value = null) => owner.BroadcastMessage(methodName, value);
+    }
+
+    public class Behaviour : Component
+    {
+        bool enabledFlag = true;
+        public bool enabled
+        {
+            get => enabledFlag;
+            set
+            {
+                if (enabledFlag == value) return;
+                enabledFlag = value;
+                if (this is MonoBehaviour mb) Runtime.EnabledChanged(mb);
+            }
+        }
+        public bool isActiveAndEnabled => enabledFlag && owner != null && !destroyed && owner.activeInHierarchy;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool awoken, enableCalled, started;
+
+        public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartCoroutine(this, routine, null);
+        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var m = Messages.Find(GetType(), methodName, value == null ? 0 : 1);
+            if (m == null)
+            {
+                Debug.LogError("Coroutine '" + methodName + "' couldn't be started: no such method on " + GetType().Name);
+                return null;
+            }
+            var e = Runtime.Call(this, m, value == null ? null : new[] { value }) as IEnumerator;
+            return e == null ? null : Runtime.StartCoroutine(this, e, methodName);
+        }
+        public void StopCoroutine(IEnumerator routine) => Runtime.StopCoroutines(this, c => c.routine == routine);
+        public void StopCoroutine(Coroutine routine) => Runtime.StopCoroutines(this, c => c == routine);
+        public void StopCoroutine(string methodName) => Runtime.StopCoroutines(this, c => c.methodName == methodName);
+        public void StopAllCoroutines() => Runtime.StopCoroutines(this, c => true);
+
+        public void Invoke(string methodName, float time) => Runtime.AddInvoke(this, methodName, time, -1f);
+        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
+            Runtime.AddInvoke(this, methodName, time, repeatRate);
+        public void CancelInvoke() => Runtime.CancelInvoke(this, null);
+        public void CancelInvoke(string methodName) => Runtime.CancelInvoke(this, methodName);
+        public bool IsInvoking() => Runtime.IsInvoking(this, null);
+        public bool IsInvoking(string methodName) => Runtime.IsInvoking(this, methodName);
+
+        public static void print(object message) => Debug.Log(message);
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+        public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
+    }
+}
