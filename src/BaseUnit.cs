@@ -133,10 +133,6 @@ public class BaseUnit : BaseEntity
         IsActive = false;
         transform.DOKill();
         CancelInvoke();
-        foreach (BulletPattern weapon in GetComponentsInChildren<BulletPattern>())
-        {
-            weapon.StopFire();
-        }
 
         GameController.Instance.UpdateScore(Data.Point);
         EffectController.Instance.ShowExplosionEffect(transform.position);
@@ -148,10 +144,14 @@ public class BaseUnit : BaseEntity
     }
 
     /// <summary>
-    /// Takes the unit out of the wave and back to the pool; a killed unit may drop an item.
+    /// Takes the unit out of the wave and back to the pool, its weapons silenced; a killed unit may drop an item.
     /// </summary>
     private void LeaveWave(bool isKilled)
     {
+        foreach (BulletPattern weapon in GetComponentsInChildren<BulletPattern>())
+        {
+            weapon.StopFire();
+        }
         UnitController.Instance.ListSquadUnits.Remove(this);
         UnitController.Instance.ListFreeUnits.Remove(this);
         UnitController.Instance.ListAllUnits.Remove(this);

@@ -322,6 +322,10 @@ public class EditorSpawnField : MonoBehaviour, IPointerEnterHandler, IPointerExi
 			u.CancelInvoke();
 			u.transform.localPosition = new Vector2(u.AxisX * tileSize / 2, u.AxisY * tileSize / 2);
 			u.StopFire();
+			foreach (BulletPattern weapon in u.Weapons.Values)
+			{
+				weapon.StopFire();
+			}
 		}
 	}
 

@@ -21,6 +21,11 @@ public class EditorUnit : MonoBehaviour
 
 	public void SetUp(Sprite avatarSprite, BaseUnitData data, Vector2 worldPos, int axisX, int axisY, Color avaColor)
 	{
+		foreach (BulletPattern old in Weapons.Values)
+		{
+			Destroy(old.gameObject);
+		}
+		Weapons.Clear();
 		Avatar.color = avaColor;
 		Avatar.sprite = avatarSprite;
 		Avatar.SetNativeSize();
@@ -38,7 +43,7 @@ public class EditorUnit : MonoBehaviour
 			Point = data.Point,
 			MoveDelay = data.MoveDelay,
 			MoveSpeed = data.MoveSpeed,
-			Weapons = data.Weapons,
+			Weapons = new List<string>(data.Weapons),
 			FollowType = data.FollowType,
 			MoveDuration = data.MoveDuration
 		};

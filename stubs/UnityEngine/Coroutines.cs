@@ -18,11 +18,11 @@ namespace UnityEngine
         internal double until;
         internal int frame;
         internal object waitObject;
-        internal Coroutine child;
+        internal Coroutine child, waiter;
         internal Coroutine() { }
     }
 
-    internal enum WaitKind { NextFrame, Scaled, Realtime, EndOfFrame, Child, Custom, Async }
+    internal enum WaitKind { NextFrame, Scaled, Realtime, EndOfFrame, Child, Async }
 
     public sealed class WaitForSeconds : YieldInstruction
     {
@@ -31,45 +31,11 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public sealed class WaitForSecondsRealtime : YieldInstruction
     {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime { get; set; }
-        double end = -1;
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (end < 0) end = Time.unscaledClock + waitTime;
-                if (Time.unscaledClock < end - 1e-6) return true;
-                end = -1;
-                return false;
-            }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
+        internal readonly float seconds;
+        public WaitForSecondsRealtime(float time) { seconds = time; }
     }
 
     internal static partial class Runtime
@@ -115,7 +81,10 @@ namespace UnityEngine
             if (co.done) return;
             if (!more)
             {
+                // A finished nested coroutine resumes the one waiting on it at once.
                 co.done = true;
+                var w = co.waiter;
+                if (w != null && !w.done && w.child == co && !w.owner.destroyed) Advance(w);
                 return;
             }
             var y = co.routine.Current;
@@ -134,13 +103,11 @@ namespace UnityEngine
                 case Coroutine c:
                     co.kind = WaitKind.Child;
                     co.child = c;
+                    c.waiter = co;
                     break;
                 case WaitForSecondsRealtime r:
                     co.kind = WaitKind.Realtime;
-                    co.until = Time.unscaledClock + r.waitTime;
-                    break;
-                case CustomYieldInstruction _:
-                    co.kind = WaitKind.Custom;
+                    co.until = Time.unscaledClock + r.seconds;
                     break;
                 case AsyncOperation _:
                     co.kind = WaitKind.Async;
@@ -148,6 +115,7 @@ namespace UnityEngine
                 case IEnumerator e:
                     co.kind = WaitKind.Child;
                     co.child = StartCoroutine(co.owner, e, co.methodName);
+                    if (co.child != null) co.child.waiter = co;
                     break;
                 default:
                     co.kind = WaitKind.NextFrame;
@@ -164,7 +132,6 @@ namespace UnityEngine
                 case WaitKind.Realtime: return later && Time.unscaledClock >= co.until - 1e-6;
                 case WaitKind.EndOfFrame: return false;
                 case WaitKind.Child: return co.child == null || co.child.done;
-                case WaitKind.Custom: return later && !((CustomYieldInstruction)co.waitObject).keepWaiting;
                 case WaitKind.Async: return ((AsyncOperation)co.waitObject).isDone;
                 default: return later;
             }

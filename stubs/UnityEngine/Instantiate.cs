@@ -46,7 +46,7 @@ namespace UnityEngine
                     bool stub = t.Assembly == StubAssembly;
                     foreach (var f in t.GetFields(Flags))
                     {
-                        if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) continue;
+                        if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                         if (f.IsDefined(typeof(CompilerGeneratedAttribute), false) && !stub) continue;
                         if (!stub && !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
                         if (!stub && !IsSerializableType(f.FieldType)) continue;
@@ -119,9 +119,6 @@ namespace UnityEngine
             dt.localRotation = st.localRotation;
             dt.localScale = st.localScale;
             dt.sizeDelta = st.sizeDelta;
-            dt.anchorMin = st.anchorMin;
-            dt.anchorMax = st.anchorMax;
-            dt.pivot = st.pivot;
             foreach (var c in src.components)
             {
                 if (c is Transform || c.destroyed) continue;

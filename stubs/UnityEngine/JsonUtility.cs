@@ -8,6 +8,7 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -18,7 +19,7 @@ namespace UnityEngine
         {
             if (obj == null) return "";
             using var stream = new MemoryStream();
-            using (var w = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = prettyPrint }))
+            using (var w = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = prettyPrint, IndentSize = 4, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping }))
                 WriteObject(w, obj, 0);
             return Encoding.UTF8.GetString(stream.ToArray());
         }
@@ -81,16 +82,11 @@ namespace UnityEngine
                 case bool b: w.WriteBooleanValue(b); return;
                 case float f: WriteFloat(w, f); return;
                 case double d: if (double.IsFinite(d)) w.WriteNumberValue(d); else w.WriteStringValue(d.ToString(CultureInfo.InvariantCulture)); return;
-                case char c: w.WriteNumberValue((int)c); return;
-                case ulong ul: w.WriteNumberValue(ul); return;
             }
             if (t.IsPrimitive) { w.WriteNumberValue(Convert.ToInt64(v)); return; }
             if (t == typeof(Vector2)) { var p = (Vector2)v; WriteFloats(w, ("x", p.x), ("y", p.y)); return; }
             if (t == typeof(Vector3)) { var p = (Vector3)v; WriteFloats(w, ("x", p.x), ("y", p.y), ("z", p.z)); return; }
-            if (t == typeof(Vector4)) { var p = (Vector4)v; WriteFloats(w, ("x", p.x), ("y", p.y), ("z", p.z), ("w", p.w)); return; }
-            if (t == typeof(Quaternion)) { var p = (Quaternion)v; WriteFloats(w, ("x", p.x), ("y", p.y), ("z", p.z), ("w", p.w)); return; }
             if (t == typeof(Color)) { var c = (Color)v; WriteFloats(w, ("r", c.r), ("g", c.g), ("b", c.b), ("a", c.a)); return; }
-            if (t == typeof(Rect)) { var r = (Rect)v; WriteFloats(w, ("x", r.x), ("y", r.y), ("width", r.width), ("height", r.height)); return; }
             if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
             {
                 var et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
@@ -156,10 +152,7 @@ namespace UnityEngine
             if (e.ValueKind != JsonValueKind.Object) return current ?? New(t);
             if (t == typeof(Vector2)) return new Vector2(F(e, "x"), F(e, "y"));
             if (t == typeof(Vector3)) return new Vector3(F(e, "x"), F(e, "y"), F(e, "z"));
-            if (t == typeof(Vector4)) return new Vector4(F(e, "x"), F(e, "y"), F(e, "z"), F(e, "w"));
-            if (t == typeof(Quaternion)) return new Quaternion(F(e, "x"), F(e, "y"), F(e, "z"), F(e, "w"));
             if (t == typeof(Color)) return new Color(F(e, "r"), F(e, "g"), F(e, "b"), F(e, "a"));
-            if (t == typeof(Rect)) return new Rect(F(e, "x"), F(e, "y"), F(e, "width"), F(e, "height"));
             var obj = current ?? New(t);
             ReadInto(e, obj);
             return obj;
@@ -178,8 +171,6 @@ namespace UnityEngine
             if (t == typeof(float)) return (float)d;
             if (t == typeof(double)) return d;
             if (t == typeof(long) && e.ValueKind == JsonValueKind.Number && e.TryGetInt64(out var l)) return l;
-            if (t == typeof(ulong) && e.ValueKind == JsonValueKind.Number && e.TryGetUInt64(out var ul)) return ul;
-            if (t == typeof(char)) return (char)(int)d;
             return Convert.ChangeType(Math.Truncate(d), t, CultureInfo.InvariantCulture);
         }
     }

@@ -3,7 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -39,13 +39,11 @@ namespace UnityEngine
             else if (!IsNull(obj)) Runtime.DestroyLater(obj, t);
         }
         public static void DestroyImmediate(Object obj) => Runtime.Destroy(obj, true);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Runtime.Destroy(obj, true);
 
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (IsNull(go)) return;
-            go.transform.root.gameObject.dontDestroy = true;
+            if (!IsNull(go)) go.transform.root.gameObject.dontDestroy = true;
         }
 
         public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, default, default, false);
@@ -66,18 +64,9 @@ namespace UnityEngine
             (T)Instantiate((Object)original, position, rotation, parent);
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static Object FindObjectOfType(Type type)
-        {
-            foreach (var o in Runtime.FindObjects(type)) return o;
-            return null;
-        }
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var list = new List<T>();
-            foreach (var o in Runtime.FindObjects(typeof(T))) list.Add((T)o);
-            return list.ToArray();
-        }
-        public static Object[] FindObjectsOfType(Type type) => new List<Object>(Runtime.FindObjects(type)).ToArray();
+        public static Object FindObjectOfType(Type type) => Runtime.FindObjects(type).FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => Runtime.FindObjects(typeof(T)).Cast<T>().ToArray();
+        public static Object[] FindObjectsOfType(Type type) => Runtime.FindObjects(type).ToArray();
     }
 
     public sealed class GameObject : Object
@@ -115,8 +104,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        public bool isStatic { get; set; }
-        public Scene scene => SceneManager.GetActiveScene();
 
         public void SetActive(bool value)
         {
@@ -141,54 +128,16 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in components)
-                if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            return null;
-        }
-        public Component GetComponent(string type)
-        {
-            foreach (var c in components)
-                if (!c.destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
-        public T[] GetComponents<T>()
-        {
-            var list = new List<T>();
-            foreach (var c in components)
-                if (!c.destroyed && c is T t) list.Add(t);
-            return list.ToArray();
-        }
-        public Component[] GetComponents(Type type)
-        {
-            var list = new List<Component>();
-            foreach (var c in components)
-                if (!c.destroyed && type.IsInstanceOfType(c)) list.Add(c);
-            return list.ToArray();
-        }
+        public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
+        public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             var list = new List<Component>();
             CollectInChildren(typeof(T), includeInactive, list, true);
-            return list.Count > 0 ? (T)(object)list[0] : default;
+            return list.Cast<T>().FirstOrDefault();
         }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            var list = new List<Component>();
-            CollectInChildren(type, includeInactive, list, true);
-            return list.Count > 0 ? list[0] : null;
-        }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<Component>();
-            CollectInChildren(typeof(T), includeInactive, list, false);
-            var result = new T[list.Count];
-            for (int i = 0; i < result.Length; i++) result[i] = (T)(object)list[i];
-            return result;
-        }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
             var list = new List<Component>();
@@ -196,9 +145,10 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        bool CollectInChildren(Type type, bool includeInactive, List<Component> list, bool firstOnly)
+        // The object itself is always searched; includeInactive decides which children are.
+        bool CollectInChildren(Type type, bool includeInactive, List<Component> list, bool firstOnly, bool isRoot = true)
         {
-            if (destroyed || (!includeInactive && !activeInHierarchy)) return false;
+            if (destroyed || (!isRoot && !includeInactive && !activeSelfFlag)) return false;
             foreach (var c in components)
                 if (!c.destroyed && type.IsInstanceOfType(c))
                 {
@@ -206,7 +156,7 @@ namespace UnityEngine
                     if (firstOnly) return true;
                 }
             foreach (var child in rectTransform.children)
-                if (child.owner.CollectInChildren(type, includeInactive, list, firstOnly) && firstOnly) return true;
+                if (child.owner.CollectInChildren(type, includeInactive, list, firstOnly, false) && firstOnly) return true;
             return false;
         }
 
@@ -220,40 +170,12 @@ namespace UnityEngine
             }
             return null;
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (Transform t = rectTransform; t != null; t = t.parentTransform)
-                list.AddRange(t.owner.GetComponents<T>());
-            return list.ToArray();
-        }
 
-        public void SendMessage(string methodName, object value = null) => Runtime.SendMessage(this, methodName, value);
-        public void BroadcastMessage(string methodName, object value = null)
-        {
-            foreach (var t in rectTransform.SubtreeSnapshot()) Runtime.SendMessage(t.owner, methodName, value);
-        }
-
-        public static GameObject Find(string name)
-        {
-            foreach (var go in Runtime.LiveObjects())
-                if (go.name == name && go.activeInHierarchy) return go;
-            return null;
-        }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (var go in Runtime.LiveObjects())
-                if (go.tagValue == tag && go.activeInHierarchy) return go;
-            return null;
-        }
+        public static GameObject Find(string name) => Runtime.LiveObjects().FirstOrDefault(go => go.name == name && go.activeInHierarchy);
+        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
-            foreach (var go in Runtime.LiveObjects())
-                if (go.tagValue == tag && go.activeInHierarchy) list.Add(go);
-            return list.ToArray();
-        }
+        public static GameObject[] FindGameObjectsWithTag(string tag) =>
+            Runtime.LiveObjects().Where(go => go.tagValue == tag && go.activeInHierarchy).ToArray();
     }
 
     public class Component : Object
@@ -269,19 +191,12 @@ namespace UnityEngine
 
         public T GetComponent<T>() => owner.GetComponent<T>();
         public Component GetComponent(Type type) => owner.GetComponent(type);
-        public Component GetComponent(string type) => owner.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => owner.TryGetComponent(out component);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
-        public Component[] GetComponents(Type type) => owner.GetComponents(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => owner.GetComponentInChildren(type, includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => owner.GetComponentsInChildren(type, includeInactive);
         public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
         public Component GetComponentInParent(Type type) => owner.GetComponentInParent(type);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => owner.GetComponentsInParent<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => owner.SendMessage(methodName, value);
-        public void BroadcastMessage(string methodName, object value = null) => owner.BroadcastMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -331,11 +246,5 @@ namespace UnityEngine
         public bool IsInvoking(string methodName) => Runtime.IsInvoking(this, methodName);
 
         public static void print(object message) => Debug.Log(message);
-    }
-
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
     }
 }

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum ForceMode2D { Force, Impulse }
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
     public sealed class Rigidbody2D : Component
     {
@@ -14,40 +13,20 @@ namespace UnityEngine
         public float angularVelocity { get; set; }
         public float mass { get; set; } = 1f;
         public float gravityScale { get; set; } = 1f;
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
         public bool isKinematic { get; set; }
         public bool simulated { get; set; } = true;
-        public bool freezeRotation { get; set; }
-        public RigidbodyType2D bodyType
-        {
-            get => isKinematic ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic;
-            set => isKinematic = value != RigidbodyType2D.Dynamic;
-        }
-        public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        public float rotation { get => transform.eulerAngles.z; set => transform.rotation = Quaternion.Euler(0, 0, value); }
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
             float m = mass > 0f ? mass : 1f;
             velocity += mode == ForceMode2D.Impulse ? force / m : force / m * Time.fixedDeltaTime;
         }
-        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
-        {
-            float m = mass > 0f ? mass : 1f;
-            angularVelocity += mode == ForceMode2D.Impulse ? torque / m : torque / m * Time.fixedDeltaTime;
-        }
-        public void MovePosition(Vector2 p) => position = p;
-        public void MoveRotation(float angle) => rotation = angle;
-        public void Sleep() { }
-        public void WakeUp() { }
     }
 
     public class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
-        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         public Bounds bounds
         {
             get
@@ -56,26 +35,22 @@ namespace UnityEngine
                 return new Bounds(new Vector3(s.cx, s.cy, transform.position.z), new Vector3(s.hx * 2f, s.hy * 2f, 0f));
             }
         }
-        public bool OverlapPoint(Vector2 p)
-        {
-            var s = Physics2D.Shape(this);
-            return s.circle ? (p - new Vector2(s.cx, s.cy)).sqrMagnitude <= s.hx * s.hx
-                : Math.Abs(p.x - s.cx) <= s.hx && Math.Abs(p.y - s.cy) <= s.hy;
-        }
         internal virtual Vector2 Extents(Vector3 scale) => Vector2.zero;
+        internal static Vector2 BoxExtents(Vector2 size, Vector3 s) => new Vector2(Math.Abs(size.x * s.x) / 2f, Math.Abs(size.y * s.y) / 2f);
         internal virtual bool IsCircle => false;
     }
 
     public sealed class BoxCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = Vector2.one;
-        internal override Vector2 Extents(Vector3 s) => new Vector2(Math.Abs(size.x * s.x) / 2f, Math.Abs(size.y * s.y) / 2f);
+        internal override Vector2 Extents(Vector3 s) => BoxExtents(size, s);
     }
 
+    // Tested as an axis-aligned box.
     public sealed class CapsuleCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = Vector2.one;
-        internal override Vector2 Extents(Vector3 s) => new Vector2(Math.Abs(size.x * s.x) / 2f, Math.Abs(size.y * s.y) / 2f);
+        internal override Vector2 Extents(Vector3 s) => BoxExtents(size, s);
     }
 
     public sealed class CircleCollider2D : Collider2D
@@ -103,19 +78,12 @@ namespace UnityEngine
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
         public static int NameToLayer(string name) => name == null ? -1 : Array.IndexOf(names, name);
         public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
-        }
     }
 
     public static class Physics2D
     {
         static readonly uint[] ignoreMask = new uint[32];
         static HashSet<long> contacts = new HashSet<long>();
-        public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
 
         public static void IgnoreLayerCollision(int a, int b, bool ignore = true)
         {
@@ -174,7 +142,7 @@ namespace UnityEngine
                     {
                         var t = go.transform;
                         if (rb.velocity.x != 0f || rb.velocity.y != 0f) t.position += (Vector3)(rb.velocity * dt);
-                        if (rb.angularVelocity != 0f && !rb.freezeRotation) t.Rotate(0, 0, rb.angularVelocity * dt);
+                        if (rb.angularVelocity != 0f) t.Rotate(0, 0, rb.angularVelocity * dt);
                     }
             }
             foreach (var go in Runtime.objects)

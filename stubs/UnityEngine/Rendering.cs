@@ -10,31 +10,12 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute
-    {
-        public SpaceAttribute() { }
-        public SpaceAttribute(float height) { }
-    }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute
-    {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-    }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute
-    {
-        public TextAreaAttribute() { }
-        public TextAreaAttribute(int minLines, int maxLines) { }
-    }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class MultilineAttribute : Attribute { public MultilineAttribute(int lines = 3) { } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute(float height = 8f) { } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute(int minLines = 3, int maxLines = 3) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute
-    {
-        public RequireComponent(Type type) { }
-        public RequireComponent(Type type, Type type2) { }
-    }
-    [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 
     public class Texture : Object
     {
@@ -42,43 +23,19 @@ namespace UnityEngine
         public int height { get; set; }
     }
 
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
-
     public class Sprite : Object
     {
         public Sprite() { name = "Sprite"; }
         public Bounds bounds { get; set; } = new Bounds(Vector3.zero, new Vector3(1, 1, 0));
         public Rect rect { get; set; } = new Rect(0, 0, 100, 100);
-        public Texture2D texture { get; set; }
-        public float pixelsPerUnit { get; set; } = 100f;
-        public Vector2 pivot { get; set; } = new Vector2(50, 50);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-            new Sprite
-            {
-                texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit,
-                pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
-                bounds = new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0)),
-            };
     }
 
     public class Material : Object
     {
         readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
         public Material() { name = "Material"; }
-        public Material(Material source)
-        {
-            name = source.name;
-            color = source.color;
-            mainTexture = source.mainTexture;
-            foreach (var kv in source.scales) scales[kv.Key] = kv.Value;
-        }
         public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
         public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
-        public Vector2 mainTextureOffset { get; set; }
         public void SetTextureScale(string name, Vector2 scale) => scales[name] = scale;
         public Vector2 GetTextureScale(string name) => scales.TryGetValue(name, out var v) ? v : Vector2.one;
     }
@@ -90,9 +47,7 @@ namespace UnityEngine
         public Material sharedMaterial { get => material; set => material = value; }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.Scale(LocalSize(), transform.lossyScale));
+        public Bounds bounds => new Bounds(transform.position, Vector3.Scale(LocalSize(), transform.lossyScale));
         internal virtual Vector3 LocalSize() => Vector3.zero;
     }
 
@@ -104,7 +59,6 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public bool flipX { get; set; }
         public bool flipY { get; set; }
-        public Vector2 size { get; set; } = Vector2.one;
         internal override Vector3 LocalSize() => sprite != null ? sprite.bounds.size : Vector3.zero;
     }
 
@@ -114,9 +68,6 @@ namespace UnityEngine
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
         public float widthMultiplier { get; set; } = 1f;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        public bool useWorldSpace { get; set; } = true;
         public int positionCount
         {
             get => positions.Length;
@@ -128,23 +79,13 @@ namespace UnityEngine
         {
             for (int i = 0; i < newPositions.Length && i < positions.Length; i++) positions[i] = newPositions[i];
         }
-        public int GetPositions(Vector3[] result)
-        {
-            int n = Math.Min(result.Length, positions.Length);
-            Array.Copy(positions, result, n);
-            return n;
-        }
     }
 
     public sealed class TrailRenderer : Renderer
     {
         public float widthMultiplier { get; set; } = 1f;
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
         public float time { get; set; } = 5f;
-        public bool emitting { get; set; } = true;
-        public int ClearCount { get; private set; }
-        public void Clear() => ClearCount++;
+        public void Clear() { }
     }
 
     public sealed class TextMesh : Component
@@ -152,75 +93,36 @@ namespace UnityEngine
         public string text { get; set; } = "";
         public Color color { get; set; } = Color.white;
         public int fontSize { get; set; }
-        public float characterSize { get; set; } = 1f;
     }
 
     public sealed class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public bool isStopped => !isPlaying;
-        public bool playOnAwake { get; set; } = true;
-        public int particleCount => 0;
-        public MainModule main => new MainModule(this);
         public void Play() => isPlaying = true;
-        public void Play(bool withChildren) => Play();
         public void Stop() => isPlaying = false;
-        public void Stop(bool withChildren) => Stop();
-        public void Pause() => isPlaying = false;
         public void Clear() { }
-        public void Clear(bool withChildren) { }
-        public void Simulate(float t) { }
-        public void Emit(int count) { }
-
-        public struct MainModule
-        {
-            readonly ParticleSystem ps;
-            internal MainModule(ParticleSystem ps) { this.ps = ps; }
-            public float duration { get => ps.duration; set => ps.duration = value; }
-            public bool loop { get => ps.loop; set => ps.loop = value; }
-            public MinMaxGradient startColor { get => ps.startColor; set => ps.startColor = value; }
-            public float simulationSpeed { get => ps.simulationSpeed; set => ps.simulationSpeed = value; }
-        }
-
-        public struct MinMaxGradient
-        {
-            public Color color;
-            public MinMaxGradient(Color color) { this.color = color; }
-            public static implicit operator MinMaxGradient(Color c) => new MinMaxGradient(c);
-        }
-
-        internal float duration = 5f, simulationSpeed = 1f;
-        internal bool loop = true;
-        internal MinMaxGradient startColor = new MinMaxGradient(Color.white);
     }
 
     public class AudioClip : Object
     {
         public AudioClip() { name = "AudioClip"; }
         public float length { get; set; } = 1f;
-        public int frequency { get; set; } = 44100;
-        public int channels { get; set; } = 2;
     }
 
     public sealed class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool mute { get; set; }
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public float time { get; set; }
         public bool isPlaying { get; private set; }
         public AudioClip LastPlayedClip { get; private set; }
         public int PlayCount { get; private set; }
 
         public void Play() { isPlaying = clip != null; Played(clip); }
-        public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) => Play();
         public void Stop() => isPlaying = false;
         public void Pause() => isPlaying = false;
-        public void UnPause() => isPlaying = clip != null;
         public void PlayOneShot(AudioClip c) => Played(c);
         public void PlayOneShot(AudioClip c, float volumeScale) => Played(c);
         void Played(AudioClip c)
@@ -246,23 +148,13 @@ namespace UnityEngine
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
-
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public sealed class Camera : Behaviour
     {
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public float fieldOfView { get; set; } = 60f;
-        public float depth { get; set; }
-        public Color backgroundColor { get; set; } = Color.black;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.SolidColor;
-        public int cullingMask { get; set; } = -1;
         public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
 
         public static Camera main
         {
@@ -290,12 +182,6 @@ namespace UnityEngine
             var c = transform.position;
             float h = orthographicSize, w = h * aspect;
             return new Vector3(((p.x - c.x) / (2f * w) + 0.5f) * Screen.width, ((p.y - c.y) / (2f * h) + 0.5f) * Screen.height, 0f);
-        }
-        public Vector3 ViewportToWorldPoint(Vector3 p) => ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z));
-        public Vector3 WorldToViewportPoint(Vector3 p)
-        {
-            var s = WorldToScreenPoint(p);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, 0f);
         }
     }
 }

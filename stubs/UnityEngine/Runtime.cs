@@ -50,15 +50,11 @@ namespace UnityEngine
         public static float unscaledDeltaTime => unscaledFrameDelta;
         public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static float time => (float)clock;
-        public static float timeSinceLevelLoad => (float)(clock - levelLoadClock);
-        public static float fixedTime => (float)clock;
         public static float unscaledTime => (float)unscaledClock;
         public static float realtimeSinceStartup => (float)unscaledClock;
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
         public static int frameCount { get; private set; }
-        internal static double levelLoadClock;
 
         internal static void Advance(float frame)
         {
@@ -72,7 +68,8 @@ namespace UnityEngine
 
         internal static void ResetClock()
         {
-            clock = unscaledClock = fixedAccumulator = levelLoadClock = 0;
+            clock = unscaledClock = fixedAccumulator = 0;
+            fixedDeltaTime = 0.02f;
             frameDelta = unscaledFrameDelta = 0f;
             scale = 1f;
             frameCount = 0;
@@ -145,15 +142,6 @@ namespace UnityEngine
             var m = Messages.Find(mb.GetType(), message, args.Length);
             if (m == null) return null;
             return Call(mb, m, m.GetParameters().Length == 0 ? null : args);
-        }
-
-        internal static void SendMessage(GameObject go, string message, object value)
-        {
-            foreach (var c in go.components.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed)
-                {
-                    if (value == null) SendTo(mb, message); else SendTo(mb, message, value);
-                }
         }
 
         internal static void Register(GameObject go)
@@ -266,6 +254,11 @@ namespace UnityEngine
         internal static void Destroy(Object obj, bool immediate)
         {
             if (Object.IsNull(obj) || obj.destroying) return;
+            if ((obj as GameObject ?? (obj as Component)?.owner)?.isAsset == true)
+            {
+                Debug.LogError("Destroying assets is not permitted to avoid data loss: " + obj.name);
+                return;
+            }
             if (obj is GameObject go) DestroyGameObject(go, immediate);
             else if (obj is Transform) Debug.LogError("Destroying the transform component is not allowed.");
             else if (obj is Component c) DestroyComponent(c);
@@ -278,19 +271,16 @@ namespace UnityEngine
         {
             var subtree = go.rectTransform.SubtreeSnapshot();
             foreach (var t in subtree) t.owner.destroying = true;
-            if (!go.isAsset)
-            {
-                foreach (var t in subtree)
-                    foreach (var c in t.owner.components.ToArray())
-                        if (c is MonoBehaviour mb && !mb.destroyed) DisableComponent(mb);
-                foreach (var t in subtree)
-                    foreach (var c in t.owner.components.ToArray())
-                        if (c is MonoBehaviour mb && !mb.destroyed && mb.awoken)
-                        {
-                            mb.destroying = true;
-                            SendTo(mb, "OnDestroy");
-                        }
-            }
+            foreach (var t in subtree)
+                foreach (var c in t.owner.components.ToArray())
+                    if (c is MonoBehaviour mb && !mb.destroyed) DisableComponent(mb);
+            foreach (var t in subtree)
+                foreach (var c in t.owner.components.ToArray())
+                    if (c is MonoBehaviour mb && !mb.destroyed && mb.awoken)
+                    {
+                        mb.destroying = true;
+                        SendTo(mb, "OnDestroy");
+                    }
             foreach (var t in subtree)
             {
                 t.owner.destroyed = true;
@@ -316,7 +306,7 @@ namespace UnityEngine
         static void DestroyComponent(Component c)
         {
             c.destroying = true;
-            if (c is MonoBehaviour mb && c.owner.IsLive)
+            if (c is MonoBehaviour mb)
             {
                 DisableComponent(mb);
                 if (mb.awoken) SendTo(mb, "OnDestroy");
@@ -460,7 +450,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            SceneManager.ClearPending();
+            SceneManager.Reset();
             DestroyAllLive(false);
             objects.Clear();
             behaviours.Clear();

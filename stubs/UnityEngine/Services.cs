@@ -19,28 +19,24 @@ namespace UnityEngine
     public static class Input
     {
         static Vector2 mousePos, pendingMousePos;
-        static bool pendingPressed, pressed, down, up;
+        static bool pendingPressed, held, down, up;
         static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition => mousePos;
         public static int touchCount => 0;
-        public static bool anyKey => pressed || keysHeld.Count > 0;
-        public static bool anyKeyDown => down || keysDown.Count > 0;
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
-        public static bool GetMouseButton(int button) => button == 0 && pressed;
+        public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key) || (key == KeyCode.Mouse0 && down);
-        public static bool GetKey(KeyCode key) => keysHeld.Contains(key) || (key == KeyCode.Mouse0 && pressed);
+        public static bool GetKey(KeyCode key) => keysHeld.Contains(key) || (key == KeyCode.Mouse0 && held);
         public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key) || (key == KeyCode.Mouse0 && up);
-        public static float GetAxis(string axis) => 0f;
-        public static float GetAxisRaw(string axis) => 0f;
 
         // Host API: the mouse state the next frame sees; edges come from the change of `pressed`.
-        public static void SetMouse(Vector2 screenPos, bool isPressed)
+        public static void SetMouse(Vector2 screenPos, bool pressed)
         {
             pendingMousePos = screenPos;
-            pendingPressed = isPressed;
+            pendingPressed = pressed;
         }
 
         // Host API: GetKeyDown/GetKey during the next frame, GetKeyUp the frame after.
@@ -49,9 +45,9 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             mousePos = pendingMousePos;
-            down = pendingPressed && !pressed;
-            up = !pendingPressed && pressed;
-            pressed = pendingPressed;
+            down = pendingPressed && !held;
+            up = !pendingPressed && held;
+            held = pendingPressed;
             foreach (var k in keysHeld) if (!pendingKeys.Contains(k)) keysUp.Add(k);
             keysHeld.Clear();
             foreach (var k in pendingKeys) { keysDown.Add(k); keysHeld.Add(k); }
@@ -69,7 +65,7 @@ namespace UnityEngine
         {
             EndFrame();
             mousePos = pendingMousePos = Vector2.zero;
-            pressed = pendingPressed = false;
+            held = pendingPressed = false;
             pendingKeys.Clear();
             keysHeld.Clear();
         }
@@ -80,11 +76,7 @@ namespace UnityEngine
         public static int width { get; set; } = 720;
         public static int height { get; set; } = 1280;
         public static float dpi { get; set; } = 320f;
-        public static bool fullScreen { get; set; } = true;
-        public static int sleepTimeout { get; set; }
     }
-
-    public enum RuntimePlatform { WindowsPlayer = 2, OSXPlayer = 1, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
     public static class Application
     {
@@ -107,16 +99,8 @@ namespace UnityEngine
             set => dataDir = value;
         }
         public static string dataPath => AppContext.BaseDirectory;
-        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static string identifier => "com.example.spaceshooter";
-        public static string version => "1.0";
-        public static string productName => "SpaceShooter";
         public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => false;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         public static void Quit()
         {
@@ -125,8 +109,6 @@ namespace UnityEngine
         }
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
     }
-
-    public enum LogType { Error, Assert, Warning, Log, Exception }
 
     public static class Debug
     {
@@ -142,11 +124,6 @@ namespace UnityEngine
         public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
         public static void LogException(Exception exception, Object context) => LogException(exception);
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f) { }
-        public static void Assert(bool condition, object message = null) { if (!condition) LogError("Assertion failed: " + message); }
-        public static void Break() { }
-        public static bool isDebugBuild => false;
     }
 
     public static class PlayerPrefs
@@ -247,19 +224,26 @@ namespace UnityEngine
         static TextAsset LoadText(string file) =>
             new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file) };
 
-        static string FindFile(string path)
+        static IEnumerable<string> Files(string dir)
         {
-            var full = Path.Combine(Root, path);
-            var dir = Path.GetDirectoryName(full);
-            var name = Path.GetFileName(full);
-            if (!Directory.Exists(dir)) return null;
+            if (!Directory.Exists(dir)) yield break;
             var files = Directory.GetFiles(dir);
             Array.Sort(files, StringComparer.Ordinal);
             foreach (var f in files)
-                if (Path.GetFileNameWithoutExtension(f) == name && !f.EndsWith(".meta", StringComparison.Ordinal)) return f;
-            foreach (var f in files)
-                if (!f.EndsWith(".meta", StringComparison.Ordinal) && string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase)) return f;
-            return null;
+                if (!f.EndsWith(".meta", StringComparison.Ordinal)) yield return f;
+        }
+
+        // The file whose name without extension is the path's last segment (exact case preferred).
+        static string FindFile(string path)
+        {
+            string name = Path.GetFileName(path), loose = null;
+            foreach (var f in Files(Path.GetDirectoryName(Path.Combine(Root, path))))
+            {
+                var n = Path.GetFileNameWithoutExtension(f);
+                if (n == name) return f;
+                if (loose == null && string.Equals(n, name, StringComparison.OrdinalIgnoreCase)) loose = f;
+            }
+            return loose;
         }
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
@@ -296,28 +280,15 @@ namespace UnityEngine
         {
             var folder = Norm(path);
             var result = new List<Object>();
-            var keys = new List<string>(registry.Keys);
-            keys.Sort(StringComparer.Ordinal);
-            foreach (var key in keys)
+            foreach (var key in new List<string>(registry.Keys))
             {
                 if (folder.Length > 0 && !key.StartsWith(folder + "/", StringComparison.OrdinalIgnoreCase)) continue;
                 var found = Match(AssetOf(key, registry[key]), type);
                 if (found != null) result.Add(found);
             }
             if (type.IsAssignableFrom(typeof(TextAsset)))
-            {
-                var dir = Path.Combine(Root, folder);
-                if (Directory.Exists(dir))
-                {
-                    var files = Directory.GetFiles(dir);
-                    Array.Sort(files, StringComparer.Ordinal);
-                    foreach (var f in files)
-                        if (!f.EndsWith(".meta", StringComparison.Ordinal)) result.Add(LoadText(f));
-                }
-            }
+                foreach (var f in Files(Path.Combine(Root, folder))) result.Add(LoadText(f));
             return result.ToArray();
         }
-
-        public static void UnloadUnusedAssets() { }
     }
 }

@@ -1,0 +1,390 @@
+/*
+ * The Game scene's jobs (issue 5), played from Home as the player plays them: the stage map's
+ * level node, boss mode, endless, try and PvP lead into the round; the ship fires on its own and
+ * moves by touch; the tests read the screen and the saved data.
+ */
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class GameTests : GameTest
+{
+    private new void Start(string scene = "Home") { base.Start(scene); UnityEngine.Random.InitState(int.Parse(Environment.GetEnvironmentVariable("SEED") ?? "7")); } // TEMPSEED
+
+    private static PlayerAircraft Ship
+    {
+        get { return UnitController.Instance.SamplePlayer; }
+    }
+
+    private static void Type(string command)
+    {
+        Commands.Execute(command, TextWriter.Null);
+    }
+
+    private bool Shows(string line)
+    {
+        return Screen().Split('\n').Contains(line);
+    }
+
+    /// <summary>
+    /// Runs the game until the condition holds, at most that many seconds.
+    /// </summary>
+    private static void WaitUntil(Func<bool> condition, float seconds)
+    {
+        for (float t = 0; !condition(); t += Host.FrameTime)
+        {
+            Assert.True(t < seconds, "waited " + seconds + " s in vain");
+            Host.Step();
+        }
+    }
+
+    /// <summary>
+    /// Saved data as a player who got that far has it, then the game started afresh.
+    /// </summary>
+    private void StartWith(Action<PlayerData, GameData> saved)
+    {
+        Start();
+        saved(Player, Data);
+        DataController.Instance.SaveLocal();
+        DataController.Instance.SaveLocalGameData();
+        Restart();
+        UnityEngine.Random.InitState(int.Parse(Environment.GetEnvironmentVariable("SEED") ?? "7")); // TEMPSEED
+    }
+
+    private void OpenStage()
+    {
+        Tap("CampaignScreen.OnButtonStage");
+        Wait(1);
+    }
+
+    /// <summary>
+    /// Presses the level's node on the stage map (its UIButtonSimple, as `tap UIButtonSimple#N.OnPointerClick`).
+    /// </summary>
+    private void SelectLevel(int level)
+    {
+        UIButtonSimple node = UnityEngine.Object.FindObjectsOfType<LevelNode>().First(n => n.Level == level).SelectHandler;
+        Tap("UIButtonSimple#" + Array.IndexOf(UnityEngine.Object.FindObjectsOfType<UIButtonSimple>(), node) + ".OnPointerClick");
+    }
+
+    private void Play()
+    {
+        Tap("LevelInfoPopup.OnPlay");
+        Wait(1);
+        Assert.Equal("Game", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+    }
+
+    private void PlayCampaign(int level)
+    {
+        OpenStage();
+        SelectLevel(level);
+        Play();
+    }
+
+    /// <summary>
+    /// The finger on the ship, moved to that world point, and lifted.
+    /// </summary>
+    private static void DragShipTo(Vector2 world)
+    {
+        Vector2 from = Ship.transform.position;
+        Type("touch " + (360 + from.x * 100) + " " + (640 + from.y * 100));
+        Type("drag " + (360 + world.x * 100) + " " + (640 + world.y * 100));
+        Type("release");
+    }
+
+    private static bool ResultShown(string button)
+    {
+        return UnityEngine.Object.FindObjectsOfType<ResultUI>().Length > 0 && GameObject.Find(button) != null;
+    }
+
+    [Fact]
+    public void CampaignLevelIsPlayedWaveByWaveToTheWinAndNextLoadsTheFollowingLevel()
+    {
+        Start();
+        PlayCampaign(1);
+        Assert.True(Shows("Level: LEVEL 1") && Shows("Wave: WAVE 1/2"));
+
+        DragShipTo(new Vector2(1, -4));
+        Assert.True(Vector2.Distance(new Vector2(1, -4), Ship.transform.position) < 0.01f);
+        DragShipTo(new Vector2(0, -4));
+        BaseUnit diver = UnityEngine.Object.FindObjectsOfType<BaseUnit>().First(u => u.isEnemy);
+        float diverY = diver.transform.position.y;
+        Wait(0.5f);
+        Assert.True(diver.transform.position.y < diverY);
+
+        WaitUntil(() => UnityEngine.Object.FindObjectsOfType<BasicBullet>().Any(b => b.name == "B1"), 10);
+        WaitUntil(() => !Shows("Score: 0"), 10);
+        WaitUntil(() => Shows("Wave: WAVE 2/2"), 20);
+        WaitUntil(() => ResultShown("BtnNext"), 20);
+        Assert.True(Shows("ResultScore: 30") && Shows("ResultGold: 500") && Shows("ResultLevel: Level 1"));
+        Assert.Matches("^0:[12][0-9]$", GameObject.Find("ResultTime").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal(2, Data.CurrentLevel);
+        Assert.Equal(1, Data.EasyStar[0]);
+        Assert.Equal(1, Data.LevelRating[0]);
+        Assert.Equal(500, Player.TotalCoin);
+        Assert.Equal(1, Player.TotalStar);
+        int[] achievements = PlayerPrefsX.GetIntArray("AchievementProcessing");
+        Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { achievements[0], achievements[4], achievements[7], achievements[14] });
+
+        Tap("GameController.NextLevel");
+        Wait(2);
+        Assert.True(Shows("Level: LEVEL 2") && Shows("Wave: WAVE 1/1") && Shows("Score: 0"));
+        NoErrors();
+    }
+
+    /// <summary>
+    /// Waits for the next falling pickup, which must be of that kind, and moves the ship under it.
+    /// </summary>
+    private static void Catch(string item)
+    {
+        ItemUpgrade drop = null;
+        WaitUntil(() => (drop = UnityEngine.Object.FindObjectsOfType<ItemUpgrade>().FirstOrDefault(i => i.IsActive)) != null, 30);
+        Assert.Equal(item, drop.name);
+        DragShipTo(new Vector2(drop.transform.position.x, -4));
+        WaitUntil(() => !drop.IsActive, 10);
+    }
+
+    [Fact]
+    public void ItemsChosenBeforePlayDropFirstAndApplyWhenCaught()
+    {
+        StartWith((player, data) => player.SpecialItems = new[] { 1, 1, 1, 1, 0, 0 });
+        OpenStage();
+        SelectLevel(1);
+        for (int item = 0; item < 4; item++)
+        {
+            Tap("LevelInfoPopup.OnButtonItemStart", item);
+        }
+        Play();
+
+        Catch("BulletUpgrade");
+        Assert.Equal(2, Ship.UpgradeCount);
+        Catch("Life");
+        Assert.True(Shows("Lives: x2"));
+        Catch("PowerMax");
+        Assert.True(Shows("PowerMaxIconLabel: POWER MAX"));
+        Assert.Equal(17, Ship.UpgradeCount);
+        Catch("Shield");
+        Assert.True(Shows("ShieldIconLabel: SHIELD"));
+        Assert.True(Ship.IsInvincible);
+        Assert.Equal(new[] { 0, 0, 0, 0 }, Player.SpecialItemsUsed.Take(4));
+        NoErrors();
+    }
+
+    [Fact]
+    public void MeteoritesCrossBreakWhenShotAndCountTowardTheWave()
+    {
+        Start();
+        PlayCampaign(1);
+        WaitUntil(() => Shows("Wave: WAVE 2/2"), 25);
+        WaitUntil(() => UnityEngine.Object.FindObjectsOfType<Meteorite>().Any(m => m.IsActive), 3);
+        Meteorite first = UnityEngine.Object.FindObjectsOfType<Meteorite>().First(m => m.IsActive);
+        DragShipTo(new Vector2(first.transform.position.x, -4));
+        WaitUntil(() => first.HP <= 0, 3);
+        Assert.True(first.transform.position.y > 0);
+
+        bool crossed = false;
+        WaitUntil(() => (crossed |= UnityEngine.Object.FindObjectsOfType<Meteorite>().Any(m => m.transform.position.y < -Constants.CameraSize)) && ResultShown("BtnNext"), 15);
+        Assert.Equal(0, UnitController.Instance.MeteoriteCount);
+        Assert.True(Shows("Lives: x1"));
+        NoErrors();
+    }
+
+    /// <summary>
+    /// Flies the ship into an enemy of the wave.
+    /// </summary>
+    private static void Crash()
+    {
+        BaseUnit enemy = null;
+        WaitUntil(() => (enemy = UnityEngine.Object.FindObjectsOfType<BaseUnit>().FirstOrDefault(u => u.isEnemy && u.IsActive && u.IsInStage())) != null, 10);
+        DragShipTo(enemy.transform.position);
+    }
+
+    [Fact]
+    public void DeathOffersARevivalByAdOnceAndLosingShowsTheResultWithReplay()
+    {
+        Start();
+        PlayCampaign(1);
+        Wait(2);
+        Crash();
+        WaitUntil(() => Shows("PopupMessage: Do you want to resurrect your Spaceship?"), 3);
+        Assert.True(Shows("BtnNoLabel: Video ads") && Shows("Lives: x0"));
+        Assert.Equal(0, Time.timeScale);
+        Tap("SimplePopup.OnButtonNo");
+        WaitUntil(() => Shows("PopupMessage: Resume game ! "), 1);
+        Tap("SimplePopup.OnButtonOK");
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(1, Ship.Data.CurrentHP);
+        DragShipTo(new Vector2(0, -4));
+        Wait(2.5f);
+
+        Crash();
+        WaitUntil(() => ResultShown("BtnReplay"), 5);
+        Assert.False(Shows("PopupMessage: Do you want to resurrect your Spaceship?"));
+        Assert.Equal("Lose", GameObject.Find("ResultImage").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Assert.False(Shows("BtnWatchAdsLabel: WATCH AD: DOUBLE GOLD"));
+        Assert.Equal(1, Data.CurrentLevel);
+
+        Tap("GameUI.OnReplayButton");
+        Wait(1);
+        Assert.True(Shows("Wave: WAVE 1/2") && Shows("Score: 0") && Shows("Lives: x1"));
+        Crash();
+        WaitUntil(() => Shows("PopupMessage: Do you want to resurrect your Spaceship?"), 3);
+        Tap("SimplePopup.OnButtonYes");
+        WaitUntil(() => ResultShown("BtnReplay"), 5);
+        NoErrors();
+    }
+
+    [Fact]
+    public void BossModeHpBarFallsItsDeathWinsAndSavesStarsAndRewardRate()
+    {
+        Start();
+        OpenStage();
+        Tap("StageUI.OnBossSelect");
+        Tap("BossModeUI.OnBossButton", 0);
+        Tap("BossModeUI.OnModeButton", 0);
+        Tap("BossModeUI.OnFight");
+        Wait(1);
+        Assert.True(Shows("Level: LEVEL 4") && Shows("Wave: WAVE 1/1"));
+        Boss7 boss = null;
+        WaitUntil(() => (boss = UnityEngine.Object.FindObjectOfType<Boss7>()) != null, 3);
+        Assert.Equal("Boss01", boss.name);
+        UnityEngine.UI.Image bar = boss.transform.Find("HealthBar/HealthFill").GetComponent<UnityEngine.UI.Image>();
+        WaitUntil(() => bar.fillAmount < 0.5f, 10);
+        WaitUntil(() => ResultShown("BtnNext"), 20);
+        Assert.True(Shows("ResultScore: 500"));
+        Assert.Equal(1, Data.BossEasyStar[0]);
+        Assert.Equal(1, Data.BossRating[0]);
+        Assert.Equal(1, JsonUtility.FromJson<BossRewardDataList>(PlayerPrefs.GetString("BossReward")).BossRewardList[0].easy.currentIndex);
+        Assert.Equal(1, Player.TotalDiamond);
+        NoErrors();
+    }
+
+    [Fact]
+    public void FirstBossKillAtTheCurrentCampaignLevelAsksForARating()
+    {
+        StartWith((player, data) =>
+        {
+            data.CurrentLevel = 4;
+            data.EasyStar[0] = data.EasyStar[1] = data.EasyStar[2] = 1;
+        });
+        PlayCampaign(4);
+        Assert.True(Shows("Wave: WAVE 1/9"));
+        WaitUntil(() => Shows("Wave: WAVE 9/9"), 120);
+        WaitUntil(() => UnityEngine.Object.FindObjectOfType<Boss7>() != null, 2);
+        Assert.Equal("Boss01", UnityEngine.Object.FindObjectOfType<Boss7>().name);
+        WaitUntil(() => Global.Instance.ShipIDToUse != 0, 60);
+        int ship = Global.Instance.ShipIDToUse;
+        Assert.Equal("Ship" + (ship + 1), Ship.Avatar.name);
+        Assert.Equal("B" + (ship + 3), Ship.Weapon.BulletID);
+        WaitUntil(() => Shows("RateMessage: ENJOYING THE GAME? RATE US!"), 120);
+        Assert.True(GameController.Instance.isRating);
+        Tap("SimplePopup#1.OnButtonYes");
+        WaitUntil(() => ResultShown("BtnNext"), 10);
+        Assert.Equal(5, Data.CurrentLevel);
+        Assert.Equal(1, Data.EasyStar[3]);
+        NoErrors();
+    }
+
+    [Fact]
+    public void PvpRivalsScoreAndLoseLivesUntilMultiplayEndsTheMatch()
+    {
+        Start();
+        Tap("CampaignScreen.OnButtonPVP");
+        Wait(1);
+        Tap("PvpPopup.On1vs2Button");
+        WaitUntil(() => Shows("Wave: WAVE 1/29"), 20);
+        Assert.True(Shows("Lives: x3") && Shows("Rival1Score: 0") && Shows("Rival2Score: 0") && Shows("Rival1Wave: 1"));
+        Wait(3);
+        Crash();
+        DragShipTo(new Vector2(0, -4));
+        Wait(1);
+        Crash();
+        DragShipTo(new Vector2(0, -4));
+        Assert.True(Shows("Lives: x1"));
+
+        WaitUntil(() => GameController.Instance.State != GameState.IsPlaying, 30);
+        Assert.Equal(GameState.Win, GameController.Instance.State);
+        Assert.True(Shows("Lives: x1"));
+        foreach (PlayerAI rival in MultiplayController.Instance.Players)
+        {
+            Assert.True(rival.Score > 0);
+            Assert.Empty(rival.GetComponentsInChildren<UnityEngine.UI.Image>());
+            Assert.Equal(0.5f, rival.GetComponent<CanvasGroup>().alpha);
+        }
+        WaitUntil(() => GameObject.Find("ResultTitle") != null, 10);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ResultAdDoublesTheGold()
+    {
+        Start();
+        PlayCampaign(1);
+        WaitUntil(() => ResultShown("BtnNext"), 40);
+        Assert.True(Shows("ResultGold: 500"));
+        Tap("ResultUI.btn_WatchAds");
+        Wait(1);
+        Assert.True(Shows("ResultGold: 1000"));
+        Assert.False(Shows("BtnWatchAdsLabel: WATCH AD: DOUBLE GOLD"));
+        Assert.Equal(1000, Player.TotalCoin);
+        NoErrors();
+    }
+
+    [Fact]
+    public void EndlessWavesKeepComingWithGoldForEachWave()
+    {
+        Start();
+        OpenStage();
+        Tap("StageUI.OnEndlessSelect");
+        Play();
+        WaitUntil(() => Shows("Wave: WAVE 1/29"), 15);
+        WaitUntil(() => Shows("Wave: WAVE 2/29"), 30);
+        Assert.Equal(15, Player.TotalCoin);
+        WaitUntil(() => Shows("Wave: WAVE 3/29"), 30);
+        Assert.Equal(15 + 30, Player.TotalCoin);
+        NoErrors();
+    }
+
+    [Fact]
+    public void TryFliesTheChosenShipOnLevelFour()
+    {
+        Start();
+        Tap("HomeUI.OnUpgradeShipShow");
+        Tap("UpgradeShipUI.OnButtonNext");
+        Tap("UpgradeShipUI.OnButtonNext");
+        Tap("UpgradeShipUI.OnButtonTry");
+        Wait(2);
+        Assert.True(Shows("Level: LEVEL 4") && Shows("Wave: WAVE 1/9"));
+        Assert.Equal("Ship3", Ship.Avatar.name);
+        WaitUntil(() => UnityEngine.Object.FindObjectsOfType<BasicBullet>().Any(b => b.name == "B5"), 1);
+        WaitUntil(() => Shows("Wave: WAVE 2/9"), 20);
+        NoErrors();
+    }
+
+    [Fact]
+    public void PauseStopsTheRoundUntilResumedAndTheBackgroundScrolls()
+    {
+        Start();
+        PlayCampaign(1);
+        Wait(2);
+        UnityEngine.UI.RawImage background = GameObject.Find("Background").GetComponent<UnityEngine.UI.RawImage>();
+        float scrolled = background.uvRect.y;
+        Tap("GameUI.OnPauseButton");
+        Assert.True(Shows("PauseTitle: PAUSED") && Shows("PauseLevel: LEVEL 1-1"));
+        string screen = Screen();
+        Vector3 squad = UnitController.Instance.SquadField.position;
+        Wait(3);
+        Assert.Equal(screen, Screen());
+        Assert.Equal(squad, UnitController.Instance.SquadField.position);
+        Assert.Equal(scrolled, background.uvRect.y);
+
+        Tap("PauseUI.OnButtonOK");
+        Assert.False(Shows("PauseTitle: PAUSED"));
+        Wait(1);
+        Assert.NotEqual(squad, UnitController.Instance.SquadField.position);
+        Assert.True(background.uvRect.y > scrolled);
+        WaitUntil(() => Shows("Wave: WAVE 2/2"), 20);
+        NoErrors();
+    }
+}
