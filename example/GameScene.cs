@@ -4,7 +4,6 @@
  * the Unity inspector holds it; and the layer collisions of the project settings.
  */
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -146,7 +145,7 @@ public static class GameScene
     }
 
     /// <summary>
-    /// A PvP rival's panel (inactive until the match starts): score, wave and three lives.
+    /// A PvP rival's panel (inactive until the match starts): score, wave and three lives (labelled, so `show` lists them).
     /// </summary>
     private static PlayerAI Rival(string name, Transform parent)
     {
@@ -156,6 +155,7 @@ public static class GameScene
         for (int i = 0; i < lives.Length; i++)
         {
             lives[i] = Build.Image(name + "Life" + (i + 1), o.transform);
+            Build.Text(name + "Life" + (i + 1) + "Label", lives[i].transform, "LIFE");
         }
         PlayerAI rival = Build.Add<PlayerAI>(o, ("txtScore", Build.Text(name + "Score", o.transform)), ("txtWave", Build.Text(name + "Wave", o.transform)),
             ("lives", lives), ("group", o.AddComponent<CanvasGroup>()));

@@ -11,8 +11,6 @@ using Xunit;
 
 public class GameTests : GameTest
 {
-    private new void Start(string scene = "Home") { base.Start(scene); UnityEngine.Random.InitState(int.Parse(Environment.GetEnvironmentVariable("SEED") ?? "7")); } // TEMPSEED
-
     private static PlayerAircraft Ship
     {
         get { return UnitController.Instance.SamplePlayer; }
@@ -50,7 +48,6 @@ public class GameTests : GameTest
         DataController.Instance.SaveLocal();
         DataController.Instance.SaveLocalGameData();
         Restart();
-        UnityEngine.Random.InitState(int.Parse(Environment.GetEnvironmentVariable("SEED") ?? "7")); // TEMPSEED
     }
 
     private void OpenStage()
@@ -108,7 +105,8 @@ public class GameTests : GameTest
         DragShipTo(new Vector2(1, -4));
         Assert.True(Vector2.Distance(new Vector2(1, -4), Ship.transform.position) < 0.01f);
         DragShipTo(new Vector2(0, -4));
-        BaseUnit diver = UnityEngine.Object.FindObjectsOfType<BaseUnit>().First(u => u.isEnemy);
+        BaseUnit diver = null;
+        WaitUntil(() => (diver = UnityEngine.Object.FindObjectsOfType<BaseUnit>().FirstOrDefault(u => u.isEnemy)) != null, 2);
         float diverY = diver.transform.position.y;
         Wait(0.5f);
         Assert.True(diver.transform.position.y < diverY);
@@ -251,11 +249,20 @@ public class GameTests : GameTest
         Assert.Equal("Boss01", boss.name);
         UnityEngine.UI.Image bar = boss.transform.Find("HealthBar/HealthFill").GetComponent<UnityEngine.UI.Image>();
         WaitUntil(() => bar.fillAmount < 0.5f, 10);
+        ItemShip drop = null;
+        WaitUntil(() => (drop = UnityEngine.Object.FindObjectOfType<ItemShip>()) != null, 10);
+        int ship = (int)drop.Value;
+        DragShipTo(new Vector2(drop.transform.position.x, -4));
+        WaitUntil(() => !drop.IsActive, 5);
+        Assert.Equal(ship, Global.Instance.ShipIDToUse);
+        Assert.Equal("Ship" + (ship + 1), Ship.Avatar.name);
+        Assert.Equal("B" + (ship + 3), Ship.Weapon.BulletID);
         WaitUntil(() => ResultShown("BtnNext"), 20);
         Assert.True(Shows("ResultScore: 500"));
         Assert.Equal(1, Data.BossEasyStar[0]);
         Assert.Equal(1, Data.BossRating[0]);
         Assert.Equal(1, JsonUtility.FromJson<BossRewardDataList>(PlayerPrefs.GetString("BossReward")).BossRewardList[0].easy.currentIndex);
+        // The boss's gold (rate 100 at first) flew to the ship: the gold magnet adds a diamond.
         Assert.Equal(1, Player.TotalDiamond);
         NoErrors();
     }
@@ -273,10 +280,6 @@ public class GameTests : GameTest
         WaitUntil(() => Shows("Wave: WAVE 9/9"), 120);
         WaitUntil(() => UnityEngine.Object.FindObjectOfType<Boss7>() != null, 2);
         Assert.Equal("Boss01", UnityEngine.Object.FindObjectOfType<Boss7>().name);
-        WaitUntil(() => Global.Instance.ShipIDToUse != 0, 60);
-        int ship = Global.Instance.ShipIDToUse;
-        Assert.Equal("Ship" + (ship + 1), Ship.Avatar.name);
-        Assert.Equal("B" + (ship + 3), Ship.Weapon.BulletID);
         WaitUntil(() => Shows("RateMessage: ENJOYING THE GAME? RATE US!"), 120);
         Assert.True(GameController.Instance.isRating);
         Tap("SimplePopup#1.OnButtonYes");
