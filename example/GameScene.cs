@@ -47,21 +47,22 @@ public static class GameScene
         Build.Add<TouchPad>("TouchPad", canvas, ("Player", player.transform), ("TouchCamera", camera));
         Build.Set(units, ("txtUnitCount", Build.Text("ObjectsCount", canvas)));
 
-        GameUI gameUI = Build.Add<GameUI>("GameUI", canvas, ("txtLevel", Build.Text("Level", canvas)), ("txtWave", Build.Text("Wave", canvas)),
-            ("txtScore", Build.Text("Score", canvas, "0")), ("txtLives", Build.Text("Lives", canvas, "x1")),
-            ("powerMaxIcon", Icon("PowerMaxIcon", canvas, "POWER MAX")), ("shieldIcon", Icon("ShieldIcon", canvas, "SHIELD")));
+        Transform hud = Build.Obj("GameUI", canvas).transform;
+        GameUI gameUI = Build.Add<GameUI>(hud.gameObject, ("txtLevel", Build.Text("Level", hud)), ("txtWave", Build.Text("Wave", hud)),
+            ("txtScore", Build.Text("Score", hud, "0")), ("txtLives", Build.Text("Lives", hud, "x1")),
+            ("powerMaxIcon", Icon("PowerMaxIcon", hud, "POWER MAX")), ("shieldIcon", Icon("ShieldIcon", hud, "SHIELD")));
         LoadingScene loading = Build.Add<LoadingScene>("Loading", canvas);
         Build.Text("LoadingLabel", loading.transform, "LOADING...");
         loading.gameObject.SetActive(false);
         Build.Button("BtnPause", canvas, gameUI.OnPauseButton, "PAUSE");
         Build.Add<MultiplayController>("MultiplayController", canvas, ("Players", new[] { Rival("Rival1", canvas), Rival("Rival2", canvas) }));
 
-        SimplePopup popup = Message("Popup", canvas);
-        SimplePopup rate = Popup<SimplePopup>("RatePopup", canvas, out Transform ratePanel);
+        SimplePopup popup = Build.Message<SimplePopup>("Popup", canvas);
+        SimplePopup rate = Build.Popup<SimplePopup>("RatePopup", canvas, out Transform ratePanel);
         Build.Text("RateMessage", ratePanel, "ENJOYING THE GAME? RATE US!");
         Build.Set(rate, ("btnYes", Build.Button("BtnRate", ratePanel, rate.OnButtonYes, "RATE 5 STARS")),
             ("btnNo", Build.Button("BtnNotNow", ratePanel, rate.OnButtonNo, "NOT NOW")), ("btnOK", Build.Button("BtnOK", ratePanel, rate.OnButtonOK, "OK")));
-        PauseUI pause = Popup<PauseUI>("PausePopup", canvas, out Transform pausePanel);
+        PauseUI pause = Build.Popup<PauseUI>("PausePopup", canvas, out Transform pausePanel);
         Build.Text("PauseTitle", pausePanel, "PAUSED");
         Build.Set(pause, ("txtLevel", Build.Text("PauseLevel", pausePanel)), ("btnOK", Build.Button("BtnResume", pausePanel, pause.OnButtonOK, "RESUME")));
         Build.Button("BtnHome", pausePanel, gameUI.OnHomeButton, "HOME");
@@ -164,33 +165,12 @@ public static class GameScene
     }
 
     /// <summary>
-    /// A popup: its component on an active root, its visible part the inactive "Panel" child.
-    /// </summary>
-    private static T Popup<T>(string name, Transform parent, out Transform panel, params (string, object)[] fields) where T : SimplePopup
-    {
-        GameObject root = Build.Obj(name, parent);
-        panel = Build.Obj("Panel", root.transform, false).transform;
-        T popup = Build.Add<T>(root, ("panel", panel.gameObject));
-        Build.Set(popup, fields);
-        return popup;
-    }
-
-    private static SimplePopup Message(string name, Transform parent)
-    {
-        SimplePopup popup = Popup<SimplePopup>(name, parent, out Transform panel);
-        GameObject no = Build.Button("BtnNo", panel, popup.OnButtonNo);
-        Build.Set(popup, ("txtContent", Build.Text(name + "Message", panel)), ("btnYes", Build.Button("BtnYes", panel, popup.OnButtonYes, "YES")),
-            ("btnNo", no), ("txtBtnNo", Build.Text("BtnNoLabel", no.transform, "NO")), ("btnOK", Build.Button("BtnOK", panel, popup.OnButtonOK, "OK")));
-        return popup;
-    }
-
-    /// <summary>
     /// The result popup: score, level, gold and time, the stars, and Next, Replay, Home and the
     /// double-gold ad button.
     /// </summary>
     private static ResultUI Result(Transform canvas, GameUI gameUI)
     {
-        ResultUI result = Popup<ResultUI>("ResultPopup", canvas, out Transform panel);
+        ResultUI result = Build.Popup<ResultUI>("ResultPopup", canvas, out Transform panel);
         Image resultImg = Build.Image("ResultImage", panel);
         GameObject stars = Build.Obj("ResultStars", panel);
         GameObject[] starImages = new GameObject[3];

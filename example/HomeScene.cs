@@ -117,16 +117,16 @@ public static class HomeScene
         Build.Button("BtnWaveEditor", waitScene.transform, waitScene.EnterLevelEditor, "WAVE EDITOR");
 
         Transform popups = Build.Obj("Popups", canvas).transform;
-        LevelInfoPopup levelInfo = Popup<LevelInfoPopup>("LevelInfo", popups, out Transform levelInfoPanel);
+        LevelInfoPopup levelInfo = Build.Popup<LevelInfoPopup>("LevelInfo", popups, out Transform levelInfoPanel);
         StageUI stage = BuildStage(canvas, loading, levelInfo);
         PvpPopup pvp = BuildPvp(canvas);
 
         // Popups over every screen.
-        GiftReceivePopup message = Message<GiftReceivePopup>("MessagePopup", popups);
+        GiftReceivePopup message = Build.Message<GiftReceivePopup>("MessagePopup", popups);
         CoinConfirmPopup buyPopup = Confirm("BuyPopup", popups, shop);
         CoinConfirmPopup coinPopup = Confirm("CoinPopup", popups, shop);
         BuildLevelInfo(levelInfo, levelInfoPanel, popups, message, buyPopup, coinPopup, loading);
-        CoinReceivePopup coinReceive = Popup<CoinReceivePopup>("CoinReceivePopup", popups, out Transform received,
+        CoinReceivePopup coinReceive = Build.Popup<CoinReceivePopup>("CoinReceivePopup", popups, out Transform received,
             ("rewardIcons", Array.ConvertAll(Enum.GetNames(typeof(ObraNor.RewardType)), Build.Sprite)));
         Build.Set(coinReceive, ("txtAmount", Build.Text("ReceivedAmount", received)), ("icon", Build.Image("ReceivedIcon", received)));
         Build.Button("BtnOK", received, coinReceive.Hide, "OK");
@@ -134,17 +134,17 @@ public static class HomeScene
         Build.Set(campaign, ("dailyGift", BuildDailyGift(popups, coinReceive)),
             ("wheelSpine", BuildWheel(popups, coinPopup, wheelNoti, Build.Text("FreeSpinReady", wheelNoti.transform))));
 
-        GiftReceivePopup shopPopup = Message<GiftReceivePopup>("ShopPopup", popups);
+        GiftReceivePopup shopPopup = Build.Message<GiftReceivePopup>("ShopPopup", popups);
         Build.Set(shop, ("popup", shopPopup));
         PackItemBuy[] shopItems = BuildShopItems(shop, tabContents, shopPopup);
         Build.Add<IAPManager>("IAPManager", canvas, ("shopUI", shop), ("shopItems", shopItems));
 
-        Build.Set(vip, ("vipPopup", BuildVipPopup(popups)), ("vipRewardPopup", Message<GiftReceivePopup>("VipLevelUpPopup", popups)));
+        Build.Set(vip, ("vipPopup", BuildVipPopup(popups)), ("vipRewardPopup", Build.Message<GiftReceivePopup>("VipLevelUpPopup", popups)));
         SettingPopup settings = BuildSettings(popups, home);
         UpgradeShipUI upgrade = BuildUpgradeShip(popups, shop, loading);
 
-        SimplePopup exit = Message<SimplePopup>("ExitPopup", popups);
-        SimplePopup rate = Popup<SimplePopup>("RatePopup", popups, out Transform ratePanel);
+        SimplePopup exit = Build.Message<SimplePopup>("ExitPopup", popups);
+        SimplePopup rate = Build.Popup<SimplePopup>("RatePopup", popups, out Transform ratePanel);
         Build.Text("RateMessage", ratePanel, "ENJOYING THE GAME? RATE US!");
         Build.Button("BtnRateMe", ratePanel, home.OnRateMeButton, "RATE 5 STARS");
         Build.Button("BtnDislike", ratePanel, home.OnDislikeButton, "I DON'T LIKE IT");
@@ -156,34 +156,10 @@ public static class HomeScene
             ("exitGame", exit), ("upgradeShipUI", upgrade), ("playerUpgrade", playerUpgrade), ("rateGamePopup", rate));
     }
 
-    /// <summary>
-    /// A popup: its component on an active root, its visible part the inactive "Panel" child.
-    /// </summary>
-    private static T Popup<T>(string name, Transform parent, out Transform panel, params (string, object)[] fields) where T : SimplePopup
-    {
-        GameObject root = Build.Obj(name, parent);
-        panel = Build.Obj("Panel", root.transform, false).transform;
-        T popup = Build.Add<T>(root, ("panel", panel.gameObject));
-        Build.Set(popup, fields);
-        return popup;
-    }
-
-    /// <summary>
-    /// A popup with a message and the Yes/No and OK buttons.
-    /// </summary>
-    private static T Message<T>(string name, Transform parent, string textField = "txtContent") where T : SimplePopup
-    {
-        T popup = Popup<T>(name, parent, out Transform panel);
-        GameObject no = Build.Button("BtnNo", panel, popup.OnButtonNo);
-        Build.Set(popup, (textField, Build.Text(name + "Message", panel)), ("btnYes", Build.Button("BtnYes", panel, popup.OnButtonYes, "YES")),
-            ("btnNo", no), ("txtBtnNo", Build.Text("BtnNoLabel", no.transform, "NO")), ("btnOK", Build.Button("BtnOK", panel, popup.OnButtonOK, "OK")));
-        return popup;
-    }
-
     private static CoinConfirmPopup Confirm(string name, Transform parent, ShopUI shop)
     {
         // Its message is the item and price SetInfo writes.
-        CoinConfirmPopup popup = Message<CoinConfirmPopup>(name, parent, "txtInfo");
+        CoinConfirmPopup popup = Build.Message<CoinConfirmPopup>(name, parent, "txtInfo");
         Build.Set(popup, ("shopUi", shop));
         return popup;
     }
@@ -259,7 +235,7 @@ public static class HomeScene
         Build.Button("BtnEndless", levelPanel.transform, stage.OnEndlessSelect, "ENDLESS");
         Build.Button("BtnBack", stage.transform, stage.OnButtonBack, "BACK");
 
-        BossModeUI bossMode = Popup<BossModeUI>("BossMode", stage.transform, out Transform panel, ("meta", Build.Data("BossReward")),
+        BossModeUI bossMode = Build.Popup<BossModeUI>("BossMode", stage.transform, out Transform panel, ("meta", Build.Data("BossReward")),
             ("loadScene", loading));
         Build.Set(bossMode, ("boss", Objects("Boss", panel, 5)), ("txtBoss", Build.Text("BossTitle", panel)));
         for (int i = 0; i < 5; i++)
@@ -299,7 +275,7 @@ public static class HomeScene
             itemTexts.Add(Build.Text(items[i] + "Count", slot.transform));
         }
 
-        SimplePopup shipTry = Popup<SimplePopup>("ShipTryPopup", popups, out Transform shipPanel);
+        SimplePopup shipTry = Build.Popup<SimplePopup>("ShipTryPopup", popups, out Transform shipPanel);
         List<Image> shipImages = new List<Image>();
         Text[] shipTexts = new Text[5];
         for (int i = 0; i < 5; i++)
@@ -342,7 +318,7 @@ public static class HomeScene
 
     private static T Room<T>(string name, Transform parent, string title) where T : RoomWaitingToPlayUI
     {
-        T popup = Popup<T>(name, parent, out Transform panel);
+        T popup = Build.Popup<T>(name, parent, out Transform panel);
         Build.Text(name + "Title", panel, title);
         GameObject[] slots = new GameObject[2];
         GameObject[] players = new GameObject[2];
@@ -360,7 +336,7 @@ public static class HomeScene
 
     private static DailyGiftPopup BuildDailyGift(Transform popups, CoinReceivePopup coinReceive)
     {
-        DailyGiftPopup dailyGift = Popup<DailyGiftPopup>("DailyGift", popups, out Transform panel, ("meta", Build.Data("DailyGift")));
+        DailyGiftPopup dailyGift = Build.Popup<DailyGiftPopup>("DailyGift", popups, out Transform panel, ("meta", Build.Data("DailyGift")));
         MissonPrizeDataList data = JsonUtility.FromJson<MissonPrizeDataList>(dailyGift.meta.text);
         Transform days = Build.Obj("Days", panel).transform;
         for (int i = 0; i < data.MissionPrizes.Count; i++)
@@ -381,7 +357,7 @@ public static class HomeScene
 
     private static WheelSpinController BuildWheel(Transform popups, CoinConfirmPopup coinPopup, GameObject noti, Text notiTxt)
     {
-        WheelSpinController wheel = Popup<WheelSpinController>("LuckyWheel", popups, out Transform panel, ("meta", Build.Data("DailyWheel")),
+        WheelSpinController wheel = Build.Popup<WheelSpinController>("LuckyWheel", popups, out Transform panel, ("meta", Build.Data("DailyWheel")),
             ("coinPopup", coinPopup), ("noti", noti), ("notiTxt", notiTxt), ("lsDotSprite", new[] { Build.Sprite("DotOff"), Build.Sprite("DotOn") }));
         GameObject loop = Build.Obj("Wheel", panel);
         List<WheelSliceItem> slices = new List<WheelSliceItem>();
@@ -448,7 +424,7 @@ public static class HomeScene
 
     private static VIPPopup BuildVipPopup(Transform popups)
     {
-        VIPPopup vipPopup = Popup<VIPPopup>("VipPopup", popups, out Transform panel);
+        VIPPopup vipPopup = Build.Popup<VIPPopup>("VipPopup", popups, out Transform panel);
         GameObject progress = Build.Obj("VipProgress", panel);
         Build.Set(vipPopup, ("listVipSprite", Sprites("Vip", 10)), ("lsSpriteVipIcon", Sprites("VipIcon", 10)), ("VipProcessObj", progress),
             ("vipTitle", Build.Text("VipTitle", panel)), ("vipPoint", Build.Text("VipPointsNeeded", progress.transform)),
@@ -457,7 +433,7 @@ public static class HomeScene
             ("vipRewardItem", Build.Text("VipDailyItem", panel)), ("vipIcon", Build.Image("VipIcon", panel)),
             ("preBtn", Build.Button("BtnPrevVip", panel, vipPopup.PreVip, "<")), ("nextBtn", Build.Button("BtnNextVip", panel, vipPopup.NextVip, ">")),
             ("btnClaim", Build.Button("BtnClaimVip", panel, vipPopup.BtnClaim, "CLAIM DAILY REWARD")),
-            ("giftRecv", Message<GiftReceivePopup>("VipClaimPopup", popups)));
+            ("giftRecv", Build.Message<GiftReceivePopup>("VipClaimPopup", popups)));
         Build.Button("BtnClose", panel, vipPopup.Hide, "CLOSE");
         return vipPopup;
     }
@@ -465,7 +441,7 @@ public static class HomeScene
     private static SettingPopup BuildSettings(Transform popups, HomeUI home)
     {
         string[] languages = { "ENGLISH", "TIENG VIET", "ESPANOL", "FRANCAIS", "DEUTSCH" };
-        LanguagePopup language = Popup<LanguagePopup>("LanguagePopup", popups, out Transform languagePanel);
+        LanguagePopup language = Build.Popup<LanguagePopup>("LanguagePopup", popups, out Transform languagePanel);
         GameObject[] borders = new GameObject[languages.Length];
         for (int i = 0; i < languages.Length; i++)
         {
@@ -477,7 +453,7 @@ public static class HomeScene
         Build.Set(language, ("lsBorder", borders));
         Build.Button("BtnClose", languagePanel, language.Hide, "CLOSE");
 
-        SettingPopup settings = Popup<SettingPopup>("SettingPopup", popups, out Transform panel, ("languagePopup", language),
+        SettingPopup settings = Build.Popup<SettingPopup>("SettingPopup", popups, out Transform panel, ("languagePopup", language),
             ("bmg", Build.Add<AudioSource>("Music", home.transform, ("clip", Build.Clip("HomeMusic")), ("loop", true))));
         GameObject vibrateOff = Build.Button("BtnVibrateOff", panel, settings.OnVibateOnOff, "VIBRATE: OFF");
         vibrateOff.SetActive(false);
@@ -497,10 +473,10 @@ public static class HomeScene
 
     private static UpgradeShipUI BuildUpgradeShip(Transform popups, ShopUI shop, LoadingScene loading)
     {
-        UpgradeShipUI upgrade = Popup<UpgradeShipUI>("UpgradeShip", popups, out Transform panel, ("shopUI", shop), ("loadScene", loading),
+        UpgradeShipUI upgrade = Build.Popup<UpgradeShipUI>("UpgradeShip", popups, out Transform panel, ("shopUI", shop), ("loadScene", loading),
             ("meta", Build.Data("ShipUpgrade")), ("data", JsonUtility.FromJson<ShipUpgradeDataList>(Build.Data("ShipUpgrade").text)),
             ("ShipSpriteOn", Build.Sprite("ShipButtonOn")), ("ShipSpriteOff", Build.Sprite("ShipButtonOff")), ("listSpriteShip", Sprites("Ship", 5)),
-            ("popup", Message<GiftReceivePopup>("UpgradeMessagePopup", popups)));
+            ("popup", Build.Message<GiftReceivePopup>("UpgradeMessagePopup", popups)));
         GameObject shipView = Build.Obj("ShipView", panel);
         Image[] shipButtons = new Image[5];
         GameObject[] lights = new GameObject[5];

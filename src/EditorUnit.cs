@@ -56,7 +56,6 @@ public class EditorUnit : MonoBehaviour
 				}
 
 				BulletPattern b = AddBulletPattern(data.Weapons[i]);
-				Utility.CopyComponent(Resources.Load<BulletPattern>("BulletPatterns/" + data.Weapons[i]), b);
 				Weapons.Add(data.Weapons[i], b);
 			}
 

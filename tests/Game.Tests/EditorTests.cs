@@ -115,41 +115,31 @@ public class EditorTests : GameTest
     [Fact]
     public void PreviewShowsMovePointsAndFiresUntilReset()
     {
-        // A wave saved earlier: a squad unit and an outer one with a weapon.
-        File.WriteAllText(LevelFile(97), "<XMLLevel><Units>"
-            + "<XMLUnit><SpawnName>Enemy01</SpawnName><MovePattern>stay</MovePattern><BulletID>B1</BulletID><HP>1</HP><SquadState>1</SquadState><AxisX>-3</AxisX><AxisY>-3</AxisY></XMLUnit>"
-            + "<XMLUnit><SpawnName>Enemy02</SpawnName><MovePattern>stay</MovePattern><BulletID>B1</BulletID><HP>1</HP><Weapons>Single</Weapons><SquadState>2</SquadState><AxisX>3</AxisX><AxisY>9</AxisY></XMLUnit>"
-            + "</Units></XMLLevel>");
-        try
-        {
-            Start("WavePatternEditor");
-            Tap("WavePatternEditor.OnLoadWave", 97, 1);
-            Tap("EditorSpawnField.OnEditToggled");
-            Tap("WavePatternEditor.OnBatchEditToggled");
-            Type("key T");
-            Tap("WavePatternEditor.OnSetMovePattern", "dive");
-            Tap("WavePatternEditor.OnAddWeapon", "Spread3");
-            Tap("WavePatternEditor.OnRemoveWeapon", "Single");
-            Assert.All(Field.GetUnits(), u => Assert.Equal("dive", u.Data.MovePattern));
-            Assert.All(Field.GetUnits(), u => Assert.Equal(new[] { "Spread3" }, u.Data.Weapons));
+        // Level 1's first wave: a squad and an outer unit whose weapon fires B1.
+        Start("WavePatternEditor");
+        Tap("WavePatternEditor.OnLoadWave", 1, 1);
+        Tap("EditorSpawnField.OnEditToggled");
+        Tap("WavePatternEditor.OnBatchEditToggled");
+        Type("key T");
+        Tap("WavePatternEditor.OnSetMovePattern", "dive");
+        Tap("WavePatternEditor.OnAddWeapon", "Spread3");
+        Assert.All(Field.GetUnits(), u => Assert.Equal("dive", u.Data.MovePattern));
+        Assert.All(Field.GetUnits(), u => Assert.Contains("Spread3", u.Data.Weapons));
+        Tap("WavePatternEditor.OnRemoveWeapon", "Spread3");
+        Assert.Equal(new[] { "", "", "", "Single" }, Field.GetUnits().Select(u => string.Join(",", u.Data.Weapons)));
 
-            Tap("WavePatternEditor.OnPreviewMove");
-            Assert.Contains("EditorMovePoint: 1", Screen("EditorSpawnField"));
-            Tap("WavePatternEditor.OnPreviewFire");
-            Wait(3.5f);
-            Assert.NotEqual(0, Active<BasicBullet>());
+        Tap("WavePatternEditor.OnPreviewMove");
+        Assert.Contains("EditorMovePoint: 1", Screen("EditorSpawnField"));
+        Tap("WavePatternEditor.OnPreviewFire");
+        Wait(3.5f);
+        Assert.NotEqual(0, Active<BasicBullet>());
 
-            Tap("WavePatternEditor.OnResetMotions");
-            Assert.DoesNotContain("EditorMovePoint", Screen("EditorSpawnField"));
-            Assert.All(Field.GetUnits(), u => Assert.Equal(new Vector3(u.AxisX * 30, u.AxisY * 30), u.transform.localPosition));
-            Wait(5);
-            Assert.Equal(0, Active<BasicBullet>());
-            NoErrors();
-        }
-        finally
-        {
-            File.Delete(LevelFile(97));
-        }
+        Tap("WavePatternEditor.OnResetMotions");
+        Assert.DoesNotContain("EditorMovePoint", Screen("EditorSpawnField"));
+        Assert.All(Field.GetUnits(), u => Assert.Equal(new Vector3(u.AxisX * 30, u.AxisY * 30), u.transform.localPosition));
+        Wait(5);
+        Assert.Equal(0, Active<BasicBullet>());
+        NoErrors();
     }
 
     [Fact]
@@ -163,6 +153,7 @@ public class EditorTests : GameTest
         Type("key T");
         Tap("WavePatternEditor.OnSetMovePattern", "dive");
         string[] saved = Units();
+        string shipped = File.ReadAllText(LevelFile(7));
         try
         {
             Tap("WavePatternEditor.OnSaveWave", 7, 1);
@@ -186,7 +177,7 @@ public class EditorTests : GameTest
         }
         finally
         {
-            File.Delete(LevelFile(7));
+            File.WriteAllText(LevelFile(7), shipped);
         }
     }
 

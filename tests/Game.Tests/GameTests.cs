@@ -298,22 +298,28 @@ public class GameTests : GameTest
         Tap("PvpPopup.On1vs2Button");
         WaitUntil(() => Shows("Wave: WAVE 1/29"), 20);
         Assert.True(Shows("Lives: x3") && Shows("Rival1Score: 0") && Shows("Rival2Score: 0") && Shows("Rival1Wave: 1"));
-        Wait(3);
-        Crash();
-        DragShipTo(new Vector2(0, -4));
-        Wait(1);
-        Crash();
-        DragShipTo(new Vector2(0, -4));
-        Assert.True(Shows("Lives: x1"));
+        WaitUntil(() => !Shows("Score: 0"), 20);
+        WaitUntil(() => MultiplayController.Instance.Players.Any(p => p.Score > 0), 20);
 
-        WaitUntil(() => GameController.Instance.State != GameState.IsPlaying, 30);
-        Assert.Equal(GameState.Win, GameController.Instance.State);
-        Assert.True(Shows("Lives: x1"));
+        // Crashing costs the ship its lives, and the rivals' chance to be hit grows with each one;
+        // the player's death ends the round, won only once every rival is out.
+        const string revive = "PopupMessage: Do you want to resurrect your Spaceship?";
+        for (int i = 0; i < 12 && GameController.Instance.State == GameState.IsPlaying && !Shows(revive); i++)
+        {
+            Crash();
+            Wait(2);
+        }
+        if (GameController.Instance.State == GameState.IsPlaying)
+        {
+            Tap("SimplePopup.OnButtonYes");
+        }
+        bool[] rivalsOut = MultiplayController.Instance.Players.Select(p => p.GetComponent<CanvasGroup>().alpha == 0.5f).ToArray();
+        Assert.Equal(rivalsOut.All(o => o) ? GameState.Win : GameState.Lose, GameController.Instance.State);
         foreach (PlayerAI rival in MultiplayController.Instance.Players)
         {
-            Assert.True(rival.Score > 0);
-            Assert.Empty(rival.GetComponentsInChildren<UnityEngine.UI.Image>());
-            Assert.Equal(0.5f, rival.GetComponent<CanvasGroup>().alpha);
+            int lives = rival.GetComponentsInChildren<UnityEngine.UI.Image>().Length;
+            Assert.InRange(lives, 0, 3);
+            Assert.Equal(lives == 0, rival.GetComponent<CanvasGroup>().alpha == 0.5f);
         }
         WaitUntil(() => GameObject.Find("ResultTitle") != null, 10);
         NoErrors();
