@@ -23,11 +23,11 @@ namespace DG.Tweening
             => Float(target, duration, endValue, () => target.localPosition.y,
                 y => { var p = target.localPosition; p.y = y; target.localPosition = p; });
 
-        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        // Turns the shortest way, as DOTween's default rotate mode does.
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
         {
             var tween = Vector(target, duration, endValue, () => target.localEulerAngles, v => target.localEulerAngles = v);
-            tween.shortestAngles = mode == RotateMode.Fast;
-            tween.relative = mode == RotateMode.WorldAxisAdd || mode == RotateMode.LocalAxisAdd;
+            tween.shortestAngles = true;
             return tween;
         }
 

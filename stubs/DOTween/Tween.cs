@@ -26,7 +26,6 @@ namespace DG.Tweening
         internal virtual void Startup() { }
         internal virtual void Apply(float easedPosition) { }
         internal virtual float Distance() => 0f;
-        internal virtual void Increment() { }
 
         void Begin()
         {
@@ -53,7 +52,6 @@ namespace DG.Tweening
             {
                 if (loops >= 0 && completedLoops + 1 >= loops) { Complete(); return; }
                 completedLoops++;
-                if (loopType == LoopType.Incremental) Increment();
                 if (duration <= 0f) { elapsed = 0f; break; }
                 elapsed -= duration;
             }
@@ -70,7 +68,6 @@ namespace DG.Tweening
             while (completedLoops < loops - 1)
             {
                 completedLoops++;
-                if (loopType == LoopType.Incremental) Increment();
             }
             Apply(Position(1f));
             active = false;
@@ -127,7 +124,6 @@ namespace DG.Tweening
 
         internal override void Apply(float p) => setter(start + change * p);
         internal override float Distance() => change.magnitude;
-        internal override void Increment() => start += change;
     }
 
     // Moves from the current position through the waypoints along straight segments, evenly by distance.
@@ -160,12 +156,6 @@ namespace DG.Tweening
 
         internal override void Apply(float p) => setter(PathPlugin.Evaluate(points, lengths, p));
         internal override float Distance() => lengths[lengths.Length - 1];
-
-        internal override void Increment()
-        {
-            var shift = points[points.Length - 1] - points[0];
-            for (int i = 0; i < points.Length; i++) points[i] += shift;
-        }
     }
 
     // Standard easing curves over t in [0, 1].
@@ -178,59 +168,25 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InSine: return 1f - MathF.Cos(t * MathF.PI / 2f);
-                case Ease.OutSine: return MathF.Sin(t * MathF.PI / 2f);
                 case Ease.InOutSine: return -(MathF.Cos(MathF.PI * t) - 1f) / 2f;
-                case Ease.InQuad: case Ease.OutQuad: case Ease.InOutQuad: return Power(ease - Ease.InQuad, 2, t);
-                case Ease.InCubic: case Ease.OutCubic: case Ease.InOutCubic: return Power(ease - Ease.InCubic, 3, t);
-                case Ease.InQuart: case Ease.OutQuart: case Ease.InOutQuart: return Power(ease - Ease.InQuart, 4, t);
-                case Ease.InQuint: case Ease.OutQuint: case Ease.InOutQuint: return Power(ease - Ease.InQuint, 5, t);
-                case Ease.InExpo: return t <= 0f ? 0f : MathF.Pow(2f, 10f * t - 10f);
-                case Ease.OutExpo: return t >= 1f ? 1f : 1f - MathF.Pow(2f, -10f * t);
-                case Ease.InOutExpo:
-                    return t <= 0f ? 0f : t >= 1f ? 1f
-                        : t < 0.5f ? MathF.Pow(2f, 20f * t - 10f) / 2f : (2f - MathF.Pow(2f, -20f * t + 10f)) / 2f;
-                case Ease.InCirc: return 1f - MathF.Sqrt(1f - t * t);
-                case Ease.OutCirc: return MathF.Sqrt(1f - (t - 1f) * (t - 1f));
-                case Ease.InOutCirc:
-                    return t < 0.5f ? (1f - MathF.Sqrt(1f - 4f * t * t)) / 2f
-                        : (MathF.Sqrt(1f - (2f - 2f * t) * (2f - 2f * t)) + 1f) / 2f;
-                case Ease.InElastic: return 1f - Evaluate(Ease.OutElastic, 1f - t);
-                case Ease.OutElastic:
-                    return t <= 0f ? 0f : t >= 1f ? 1f
-                        : MathF.Pow(2f, -10f * t) * MathF.Sin((10f * t - 0.75f) * 2f * MathF.PI / 3f) + 1f;
-                case Ease.InOutElastic:
-                    return t < 0.5f ? Evaluate(Ease.InElastic, 2f * t) / 2f : 0.5f + Evaluate(Ease.OutElastic, 2f * t - 1f) / 2f;
+                case Ease.InQuad: return t * t;
                 case Ease.InBack: return t * t * ((Overshoot + 1f) * t - Overshoot);
                 case Ease.OutBack: return 1f - Evaluate(Ease.InBack, 1f - t);
-                case Ease.InOutBack:
-                    return t < 0.5f ? Evaluate(Ease.InBack, 2f * t) / 2f : 0.5f + Evaluate(Ease.OutBack, 2f * t - 1f) / 2f;
-                case Ease.InBounce: return 1f - Evaluate(Ease.OutBounce, 1f - t);
                 case Ease.OutBounce:
                     if (t < 1f / 2.75f) return 7.5625f * t * t;
                     if (t < 2f / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }
                     if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return 7.5625f * t * t + 0.9375f; }
                     t -= 2.625f / 2.75f;
                     return 7.5625f * t * t + 0.984375f;
-                case Ease.InOutBounce:
-                    return t < 0.5f ? Evaluate(Ease.InBounce, 2f * t) / 2f : 0.5f + Evaluate(Ease.OutBounce, 2f * t - 1f) / 2f;
-                default: return Evaluate(Ease.OutQuad, t);   // Unset: DOTween's default ease
+                default: return 1f - (1f - t) * (1f - t);   // OutQuad, also DOTween's default for Unset
             }
-        }
-
-        // kind: 0 = In, 1 = Out, 2 = InOut, for t^power curves.
-        static float Power(int kind, int power, float t)
-        {
-            if (kind == 0) return MathF.Pow(t, power);
-            if (kind == 1) return 1f - MathF.Pow(1f - t, power);
-            return t < 0.5f ? MathF.Pow(2f, power - 1) * MathF.Pow(t, power) : 1f - MathF.Pow(2f - 2f * t, power) / 2f;
         }
     }
 }
 
 namespace DG.Tweening.Plugins
 {
-    // Polyline maths for path tweens (CatmullRom paths are run as straight segments too).
+    // Polyline maths for path tweens.
     public static class PathPlugin
     {
         internal static float[] CumulativeLengths(Vector3[] points)

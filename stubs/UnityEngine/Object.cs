@@ -18,7 +18,6 @@ namespace UnityEngine
         public string name { get => GetName(); set => SetName(value); }
         internal virtual string GetName() => objName;
         internal virtual void SetName(string value) => objName = value;
-        public int GetInstanceID() => instanceId;
 
         internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
         public static bool operator ==(Object a, Object b)
@@ -38,7 +37,6 @@ namespace UnityEngine
             if (t <= 0f) Runtime.Destroy(obj, false);
             else if (!IsNull(obj)) Runtime.DestroyLater(obj, t);
         }
-        public static void DestroyImmediate(Object obj) => Runtime.Destroy(obj, true);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -173,7 +171,6 @@ namespace UnityEngine
 
         public static GameObject Find(string name) => Runtime.LiveObjects().FirstOrDefault(go => go.name == name && go.activeInHierarchy);
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Runtime.LiveObjects().Where(go => go.tagValue == tag && go.activeInHierarchy).ToArray();
     }
@@ -245,6 +242,5 @@ namespace UnityEngine
         public bool IsInvoking() => Runtime.IsInvoking(this, null);
         public bool IsInvoking(string methodName) => Runtime.IsInvoking(this, methodName);
 
-        public static void print(object message) => Debug.Log(message);
     }
 }

@@ -12,8 +12,6 @@ namespace UnityEngine
         public Vector2 velocity { get; set; }
         public float angularVelocity { get; set; }
         public float mass { get; set; } = 1f;
-        public float gravityScale { get; set; } = 1f;
-        public bool isKinematic { get; set; }
         public bool simulated { get; set; } = true;
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
@@ -25,7 +23,6 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
         public Bounds bounds
         {
@@ -77,7 +74,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
         public static int NameToLayer(string name) => name == null ? -1 : Array.IndexOf(names, name);
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
     }
 
     public static class Physics2D
@@ -91,8 +87,6 @@ namespace UnityEngine
             if (ignore) { ignoreMask[a] |= 1u << b; ignoreMask[b] |= 1u << a; }
             else { ignoreMask[a] &= ~(1u << b); ignoreMask[b] &= ~(1u << a); }
         }
-        public static bool GetIgnoreLayerCollision(int a, int b) =>
-            a >= 0 && a < 32 && b >= 0 && b < 32 && (ignoreMask[a] & (1u << b)) != 0;
 
         internal static void ClearContacts() => contacts.Clear();
 

@@ -9,13 +9,9 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute(float height = 8f) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute(int minLines = 3, int maxLines = 3) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 
     public class Texture : Object
     {
@@ -35,7 +31,6 @@ namespace UnityEngine
         readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
         public Material() { name = "Material"; }
         public Color color { get; set; } = Color.white;
-        public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
         public void SetTextureScale(string name, Vector2 scale) => scales[name] = scale;
         public Vector2 GetTextureScale(string name) => scales.TryGetValue(name, out var v) ? v : Vector2.one;
     }
@@ -44,9 +39,7 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public Material material { get; set; } = new Material();
-        public Material sharedMaterial { get => material; set => material = value; }
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
         public Bounds bounds => new Bounds(transform.position, Vector3.Scale(LocalSize(), transform.lossyScale));
         internal virtual Vector3 LocalSize() => Vector3.zero;
     }
@@ -57,8 +50,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
         internal override Vector3 LocalSize() => sprite != null ? sprite.bounds.size : Vector3.zero;
     }
 
@@ -66,15 +57,12 @@ namespace UnityEngine
     {
         Vector3[] positions = new Vector3[0];
         public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
         public float widthMultiplier { get; set; } = 1f;
         public int positionCount
         {
             get => positions.Length;
             set => Array.Resize(ref positions, Math.Max(0, value));
         }
-        public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
         public void SetPositions(Vector3[] newPositions)
         {
             for (int i = 0; i < newPositions.Length && i < positions.Length; i++) positions[i] = newPositions[i];
@@ -113,16 +101,13 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public bool mute { get; set; }
         public bool loop { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get; private set; }
         public AudioClip LastPlayedClip { get; private set; }
         public int PlayCount { get; private set; }
 
         public void Play() { isPlaying = clip != null; Played(clip); }
         public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
         public void PlayOneShot(AudioClip c) => Played(c);
         public void PlayOneShot(AudioClip c, float volumeScale) => Played(c);
         void Played(AudioClip c)
@@ -147,7 +132,6 @@ namespace UnityEngine
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public sealed class Camera : Behaviour
@@ -176,12 +160,6 @@ namespace UnityEngine
             var c = transform.position;
             float h = orthographicSize, w = h * aspect;
             return new Vector3(c.x + (p.x / Screen.width - 0.5f) * 2f * w, c.y + (p.y / Screen.height - 0.5f) * 2f * h, 0f);
-        }
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            var c = transform.position;
-            float h = orthographicSize, w = h * aspect;
-            return new Vector3(((p.x - c.x) / (2f * w) + 0.5f) * Screen.width, ((p.y - c.y) / (2f * h) + 0.5f) * Screen.height, 0f);
         }
     }
 }

@@ -47,11 +47,9 @@ namespace UnityEngine
         static float frameDelta, unscaledFrameDelta;
 
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
-        public static float unscaledDeltaTime => unscaledFrameDelta;
         public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time => (float)clock;
-        public static float unscaledTime => (float)unscaledClock;
         public static float realtimeSinceStartup => (float)unscaledClock;
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
         public static int frameCount { get; private set; }

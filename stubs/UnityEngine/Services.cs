@@ -24,7 +24,6 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition => mousePos;
-        public static int touchCount => 0;
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
@@ -75,7 +74,6 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 720;
         public static int height { get; set; } = 1280;
-        public static float dpi { get; set; } = 320f;
     }
 
     public static class Application
@@ -115,13 +113,10 @@ namespace UnityEngine
         static bool Verbose => Environment.GetEnvironmentVariable("UNITY_LOG") == "1";
         public static void Log(object message) { if (Verbose) Console.Error.WriteLine(message); }
         public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) { if (Verbose) Console.Error.WriteLine("Warning: " + message); }
         public static void LogWarning(object message, Object context) => LogWarning(message);
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
         public static void LogError(object message, Object context) => LogError(message);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
         public static void LogException(Exception exception, Object context) => LogException(exception);
     }
@@ -173,8 +168,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { var s = Data; Remove(s, key); s.floats[key] = value; Write(); }
         public static void SetString(string key, string value) { var s = Data; Remove(s, key); s.strings[key] = value ?? ""; Write(); }
         public static bool HasKey(string key) { var s = Data; return s.ints.ContainsKey(key) || s.floats.ContainsKey(key) || s.strings.ContainsKey(key); }
-        public static void DeleteKey(string key) { Remove(Data, key); Write(); }
-        public static void DeleteAll() { var s = Data; s.ints.Clear(); s.floats.Clear(); s.strings.Clear(); Write(); }
         public static void Save() { }
 
         internal static void DropCache() { store = null; loadedFrom = null; }

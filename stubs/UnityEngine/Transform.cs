@@ -92,13 +92,6 @@ namespace UnityEngine
         }
 
         public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-        public void SetSiblingIndex(int index)
-        {
-            if (parentTransform == null) return;
-            var list = parentTransform.children;
-            list.Remove(this);
-            list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-        }
 
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 

@@ -76,10 +76,7 @@ namespace UnityEngine.EventSystems
         public PointerEventData() : base(null) { }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
         public InputButton button { get; set; }
-        public int clickCount { get; set; }
     }
 
     public interface IEventSystemHandler { }
@@ -111,7 +108,6 @@ namespace UnityEngine.UI
         string value = "";
         public string text { get => value; set => this.value = value ?? ""; }
         public int fontSize { get; set; } = 14;
-        public TextAnchor alignment { get; set; }
     }
 
     public class Image : Graphic
@@ -120,10 +116,8 @@ namespace UnityEngine.UI
         Sprite overrideValue;
         float fill = 1f;
         public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get => overrideValue ?? sprite; set => overrideValue = value; }
         public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
         public Type type { get; set; }
-        public bool preserveAspect { get; set; }
         public void SetNativeSize()
         {
             if (sprite != null) rectTransform.sizeDelta = sprite.rect.size;
@@ -161,8 +155,6 @@ namespace UnityEngine.UI
     {
         public RectTransform content { get; set; }
         public bool horizontal { get; set; } = true;
-        public bool vertical { get; set; } = true;
-        public float horizontalNormalizedPosition { get; set; }
         public float verticalNormalizedPosition { get; set; } = 1f;
     }
 
@@ -171,6 +163,5 @@ namespace UnityEngine.UI
     public class GridLayoutGroup : LayoutGroup
     {
         public Vector2 cellSize { get; set; } = new Vector2(100, 100);
-        public Vector2 spacing { get; set; }
     }
 }
