@@ -202,6 +202,7 @@ public class PlayerAircraft : BaseUnit
         isRelifed = true;
         Time.timeScale = 1;
         Data.CurrentHP = 1;
+        GameController.Instance.UpdateLives((int)Data.CurrentHP);
         gameObject.layer = LayerMask.NameToLayer("PlayerUnit");
         Invoke("SetActivePlayer", 2);
         isShipResume = false;

@@ -113,7 +113,6 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        Sprite overrideValue;
         float fill = 1f;
         public Sprite sprite { get; set; }
         public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }

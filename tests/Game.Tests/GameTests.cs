@@ -213,6 +213,7 @@ public class GameTests : GameTest
         Tap("SimplePopup.OnButtonOK");
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(1, Ship.Data.CurrentHP);
+        Assert.True(Shows("Lives: x1"));
         DragShipTo(new Vector2(0, -4));
         Wait(2.5f);
 
