@@ -22,7 +22,7 @@ namespace UnityEngine
         internal Coroutine() { }
     }
 
-    internal enum WaitKind { NextFrame, Scaled, Realtime, EndOfFrame, Child, Async }
+    internal enum WaitKind { NextFrame, Scaled, EndOfFrame, Child }
 
     public sealed class WaitForSeconds : YieldInstruction
     {
@@ -32,11 +32,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
-    }
 
     internal static partial class Runtime
     {
@@ -105,13 +100,6 @@ namespace UnityEngine
                     co.child = c;
                     c.waiter = co;
                     break;
-                case WaitForSecondsRealtime r:
-                    co.kind = WaitKind.Realtime;
-                    co.until = Time.unscaledClock + r.seconds;
-                    break;
-                case AsyncOperation _:
-                    co.kind = WaitKind.Async;
-                    break;
                 case IEnumerator e:
                     co.kind = WaitKind.Child;
                     co.child = StartCoroutine(co.owner, e, co.methodName);
@@ -129,10 +117,8 @@ namespace UnityEngine
             switch (co.kind)
             {
                 case WaitKind.Scaled: return later && Time.clock >= co.until - 1e-6;
-                case WaitKind.Realtime: return later && Time.unscaledClock >= co.until - 1e-6;
                 case WaitKind.EndOfFrame: return false;
                 case WaitKind.Child: return co.child == null || co.child.done;
-                case WaitKind.Async: return ((AsyncOperation)co.waitObject).isDone;
                 default: return later;
             }
         }
