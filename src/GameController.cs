@@ -690,6 +690,7 @@ public class GameController : MonoBehaviour
 
     public XMLUnit[] GetEnemyData(int wave)
     {
+        wave = (wave - 1) % levelData.Count + 1;
         if (levelData[wave - 1].Meteor == 1)
         {
             List<XMLUnit> units = new List<XMLUnit>();

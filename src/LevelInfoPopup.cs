@@ -226,9 +226,9 @@ public class LevelInfoPopup : SimplePopup {
             }
         }
         else {
-            if(DataController.Instance.Player.TotalCoin > listPriceItem[buyIdShip]) {
+            if(DataController.Instance.Player.TotalCoin > 3000) {
                 DataController.Instance.Player.NumberOfTryShip[buyIdShip]++;
-                DataController.Instance.Player.TotalCoin -= listPriceItem[buyIdShip];
+                DataController.Instance.Player.TotalCoin -= 3000;
                 HomeUI.Instance.SetPlayerInfoUI();
                 Debug.Log(buyIdShip);
                 OnButtonShipOnclick(buyIdShip);

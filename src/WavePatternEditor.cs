@@ -46,6 +46,10 @@ public class WavePatternEditor : MonoBehaviour
             EditorCollectionUnit item = Instantiate(collectionUnitPrefab, unitList, false);
             item.SetUp(unit.Avatar, unit.name);
             collectionUnits.Add(unit.name, item);
+            if (CurrentEditorUnit == null)
+            {
+                item.OnSelected();
+            }
         }
         txtBatchEdit.text = "Batch edit: " + (IsBatchEdit ? "ON" : "OFF");
     }
@@ -61,7 +65,11 @@ public class WavePatternEditor : MonoBehaviour
 
     public void OnEditUnitSelected(EditorUnit unit)
     {
-        txtSelectedUnit.text = unit.Data.SpawnName + " move: " + unit.Data.MovePattern + " weapons: " + string.Join(",", unit.Data.Weapons);
+        txtSelectedUnit.text = unit.Data.SpawnName + " move: " + unit.Data.MovePattern + " weapons: " + string.Join(",", unit.Data.Weapons)
+            + " HP: " + unit.Data.HP + " point: " + unit.Data.Point + " bullet: " + unit.Data.BulletID + " fire rate: " + unit.Data.FireRate
+            + " fire delay: " + unit.Data.FireDelay + " bullet speed: " + unit.Data.BulletSpeed + " move speed: " + unit.Data.MoveSpeed
+            + " move delay: " + unit.Data.MoveDelay + " move duration: " + unit.Data.MoveDuration + " squad: " + unit.Data.SquadState
+            + " follow: " + unit.Data.FollowType;
     }
 
     public void OnBatchEditToggled()
@@ -124,9 +132,79 @@ public class WavePatternEditor : MonoBehaviour
 
     public void OnSetMovePattern(string movePattern)
     {
+        SetSelected(data => data.MovePattern = movePattern);
+    }
+
+    public void OnSetHP(float hp)
+    {
+        SetSelected(data => data.HP = hp);
+    }
+
+    public void OnSetPoint(int point)
+    {
+        SetSelected(data => data.Point = point);
+    }
+
+    public void OnSetBulletID(string bulletID)
+    {
+        SetSelected(data => data.BulletID = bulletID);
+    }
+
+    public void OnSetFireRate(float fireRate)
+    {
+        SetSelected(data => data.FireRate = fireRate);
+    }
+
+    public void OnSetFireDelay(float fireDelay)
+    {
+        SetSelected(data => data.FireDelay = fireDelay);
+    }
+
+    public void OnSetBulletSpeed(float bulletSpeed)
+    {
+        SetSelected(data => data.BulletSpeed = bulletSpeed);
+    }
+
+    public void OnSetMoveSpeed(float moveSpeed)
+    {
+        SetSelected(data => data.MoveSpeed = moveSpeed);
+    }
+
+    public void OnSetMoveDelay(float moveDelay)
+    {
+        SetSelected(data => data.MoveDelay = moveDelay);
+    }
+
+    public void OnSetMoveDuration(float moveDuration)
+    {
+        SetSelected(data => data.MoveDuration = moveDuration);
+    }
+
+    /// <summary>
+    /// 0 free, 1 in the squad, 2 out of it.
+    /// </summary>
+    public void OnSetSquadState(int squadState)
+    {
+        SetSelected(data => data.SquadState = (SquadState)squadState);
+    }
+
+    public void OnSetFollowType(int followType)
+    {
+        SetSelected(data => data.FollowType = followType);
+    }
+
+    /// <summary>
+    /// Sets a value of every selected unit, and shows the first one's data again.
+    /// </summary>
+    private void SetSelected(System.Action<BaseUnitData> set)
+    {
         foreach (EditorUnit unit in EditorSpawnField.Instance.SelectedUnits)
         {
-            unit.Data.MovePattern = movePattern;
+            set(unit.Data);
+        }
+        if (EditorSpawnField.Instance.SelectedUnits.Count > 0)
+        {
+            OnEditUnitSelected(EditorSpawnField.Instance.SelectedUnits[0]);
         }
     }
 

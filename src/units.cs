@@ -74,7 +74,7 @@ public class UnitController : MonoBehaviour
 
     IEnumerator CoStartSpawn(int wave, float delay)
     {
-        currentWave = wave;
+        currentWave = wave % levelData.Count;
         if (levelData[currentWave].Meteor == 1)
         {
             SpawnMeteorites(levelData[currentWave]);

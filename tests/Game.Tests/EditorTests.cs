@@ -23,14 +23,6 @@ public class EditorTests : GameTest
     }
 
     /// <summary>
-    /// The typed command, e.g. "touch 390 770" or "key T".
-    /// </summary>
-    private static void Type(string command)
-    {
-        Commands.Execute(command, TextWriter.Null);
-    }
-
-    /// <summary>
     /// Points at the cell at that column and row (from the bottom left) and clicks it.
     /// </summary>
     private void Click(int column, int row)
@@ -143,15 +135,29 @@ public class EditorTests : GameTest
     }
 
     [Fact]
-    public void SavedWaveLoadsBackAndIsPlayed()
+    public void HandMadeWaveIsGivenItsDataPreviewedSavedLoadedBackAndPlayed()
     {
-        StartAdding(1);
+        // The editor starts with the list's first unit picked.
+        Start("WavePatternEditor");
+        Tap("EditorSpawnField.OnPointerEnter");
         Click(2, 4);
-        Click(9, 12);
+        Click(9, 4);
         Tap("EditorSpawnField.OnEditToggled");
         Tap("WavePatternEditor.OnBatchEditToggled");
         Type("key T");
         Tap("WavePatternEditor.OnSetMovePattern", "dive");
+        Tap("WavePatternEditor.OnSetSquadState", 1);
+        Tap("WavePatternEditor.OnSetHP", 2);
+        Tap("WavePatternEditor.OnSetPoint", 25);
+        Tap("WavePatternEditor.OnSetBulletID", "B1");
+        Tap("WavePatternEditor.OnSetFireRate", 2);
+        Tap("WavePatternEditor.OnSetBulletSpeed", 4);
+        Assert.Contains("SelectedUnit: Enemy01 move: dive weapons:  HP: 2 point: 25 bullet: B1 fire rate: 2 fire delay: 0 bullet speed: 4", Screen());
+        Tap("WavePatternEditor.OnAddWeapon", "Single");
+        Tap("WavePatternEditor.OnPreviewFire");
+        Wait(2.5f);
+        Assert.NotEqual(0, Active<BasicBullet>());
+        Tap("WavePatternEditor.OnResetMotions");
         string[] saved = Units();
         string shipped = File.ReadAllText(LevelFile(7));
         try
@@ -172,7 +178,18 @@ public class EditorTests : GameTest
             Tap("LevelInfoPopup.OnPlay");
             Wait(3);
             Assert.Contains("Wave: WAVE 1/1", Screen());
-            Assert.Equal(new[] { "Enemy02 dive", "Enemy02 dive" }, UnitController.Instance.ListAllUnits.Select(u => u.name + " " + u.Data.MovePattern));
+            Assert.Equal(new[] { "Enemy01 dive", "Enemy01 dive" }, UnitController.Instance.ListAllUnits.Select(u => u.name + " " + u.Data.MovePattern));
+
+            WaitUntil(() => Object.FindObjectsOfType<BasicBullet>().Any(b => b.name == "B1" && b.gameObject.activeInHierarchy), 5);
+            // The ship flies under each enemy in turn until it is shot down.
+            foreach (BaseUnit enemy in UnitController.Instance.ListAllUnits.ToArray())
+            {
+                DragShipTo(new Vector2(enemy.transform.position.x, -4));
+                WaitUntil(() => !UnitController.Instance.ListAllUnits.Contains(enemy), 10);
+            }
+            Assert.Contains("Score: 50", Screen());
+            WaitUntil(() => GameObject.Find("BtnNext") != null, 10);
+            Assert.Contains("ResultScore: 50", Screen());
             NoErrors();
         }
         finally

@@ -98,6 +98,42 @@ public abstract class GameTest : IDisposable
         get { return DataController.Instance.Data; }
     }
 
+    protected static PlayerAircraft Ship
+    {
+        get { return UnitController.Instance.SamplePlayer; }
+    }
+
+    /// <summary>
+    /// The typed command, e.g. "touch 390 770" or "key T".
+    /// </summary>
+    protected static void Type(string command)
+    {
+        Commands.Execute(command, TextWriter.Null);
+    }
+
+    /// <summary>
+    /// Runs the game until the condition holds, at most that many seconds.
+    /// </summary>
+    protected static void WaitUntil(Func<bool> condition, float seconds)
+    {
+        for (float t = 0; !condition(); t += Host.FrameTime)
+        {
+            Assert.True(t < seconds, "waited " + seconds + " s in vain");
+            Host.Step();
+        }
+    }
+
+    /// <summary>
+    /// The finger on the ship, moved to that world point, and lifted.
+    /// </summary>
+    protected static void DragShipTo(Vector2 world)
+    {
+        Vector2 from = Ship.transform.position;
+        Type("touch " + (360 + from.x * 100) + " " + (640 + from.y * 100));
+        Type("drag " + (360 + world.x * 100) + " " + (640 + world.y * 100));
+        Type("release");
+    }
+
     protected static void NoErrors()
     {
         Assert.Empty(Host.Exceptions);

@@ -11,31 +11,9 @@ using Xunit;
 
 public class GameTests : GameTest
 {
-    private static PlayerAircraft Ship
-    {
-        get { return UnitController.Instance.SamplePlayer; }
-    }
-
-    private static void Type(string command)
-    {
-        Commands.Execute(command, TextWriter.Null);
-    }
-
     private bool Shows(string line)
     {
         return Screen().Split('\n').Contains(line);
-    }
-
-    /// <summary>
-    /// Runs the game until the condition holds, at most that many seconds.
-    /// </summary>
-    private static void WaitUntil(Func<bool> condition, float seconds)
-    {
-        for (float t = 0; !condition(); t += Host.FrameTime)
-        {
-            Assert.True(t < seconds, "waited " + seconds + " s in vain");
-            Host.Step();
-        }
     }
 
     /// <summary>
@@ -77,17 +55,6 @@ public class GameTests : GameTest
         OpenStage();
         SelectLevel(level);
         Play();
-    }
-
-    /// <summary>
-    /// The finger on the ship, moved to that world point, and lifted.
-    /// </summary>
-    private static void DragShipTo(Vector2 world)
-    {
-        Vector2 from = Ship.transform.position;
-        Type("touch " + (360 + from.x * 100) + " " + (640 + from.y * 100));
-        Type("drag " + (360 + world.x * 100) + " " + (640 + world.y * 100));
-        Type("release");
     }
 
     private static bool ResultShown(string button)
@@ -299,6 +266,8 @@ public class GameTests : GameTest
         Tap("PvpPopup.On1vs2Button");
         WaitUntil(() => Shows("Wave: WAVE 1/29"), 20);
         Assert.True(Shows("Lives: x3") && Shows("Rival1Score: 0") && Shows("Rival2Score: 0") && Shows("Rival1Wave: 1"));
+        // A rival past the 29 loaded waves takes them again from the first.
+        Assert.Equal(GameController.Instance.GetEnemyData(1).Select(u => u.HP), GameController.Instance.GetEnemyData(30).Select(u => u.HP));
         WaitUntil(() => !Shows("Score: 0"), 20);
         WaitUntil(() => MultiplayController.Instance.Players.Any(p => p.Score > 0), 20);
 
@@ -342,17 +311,24 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void EndlessWavesKeepComingWithGoldForEachWave()
+    public void EndlessWavesKeepComingPastTheLoadedOnesWithGoldForEachWave()
     {
         Start();
         OpenStage();
         Tap("StageUI.OnEndlessSelect");
+        // From the last of the 29 loaded waves on, with a ship that can't die.
+        Global.Instance.Wave = 29;
         Play();
-        WaitUntil(() => Shows("Wave: WAVE 1/29"), 15);
-        WaitUntil(() => Shows("Wave: WAVE 2/29"), 30);
+        WaitUntil(() => Shows("Wave: WAVE 29/29"), 15);
+        Ship.Data.CurrentHP = 1000;
+        WaitUntil(() => Shows("Wave: WAVE 30/29"), 60);
         Assert.Equal(15, Player.TotalCoin);
-        WaitUntil(() => Shows("Wave: WAVE 3/29"), 30);
+        WaitUntil(() => UnitController.Instance.ObjectCount > 0, 5);
+        WaitUntil(() => Shows("Wave: WAVE 31/29"), 60);
         Assert.Equal(15 + 30, Player.TotalCoin);
+        WaitUntil(() => UnitController.Instance.ObjectCount > 0, 5);
+        WaitUntil(() => Shows("Wave: WAVE 32/29"), 60);
+        Assert.Equal(15 + 30 + 45, Player.TotalCoin);
         NoErrors();
     }
 

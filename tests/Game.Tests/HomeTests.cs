@@ -168,19 +168,19 @@ public class HomeTests : HomeTest
         Assert.Contains("Coins: 3,200", Screen());
 
         Tap("LevelInfoPopup.OnButtonShip");
-        Tap("LevelInfoPopup.OnButtonShipOnclick", 3);
-        Assert.Contains("BuyPopupMessage: Ship 4 : 3000", Screen());
+        Tap("LevelInfoPopup.OnButtonShipOnclick", 4);
+        Assert.Contains("BuyPopupMessage: Ship 5 : 3000", Screen());
         Tap("CoinConfirmPopup.OnButtonYes");
         Assert.Contains("Coins: 200", Screen());
-        Assert.Equal(3, Global.Instance.ShipIDToUse);
+        Assert.Equal(4, Global.Instance.ShipIDToUse);
 
-        Tap("LevelInfoPopup.OnButtonShipOnclick", 4);
+        Tap("LevelInfoPopup.OnButtonShipOnclick", 3);
         Assert.Contains("BtnNoLabel: Video ads", Screen());
         Tap("CoinConfirmPopup.OnButtonNo");
         Wait(0.2f);
-        Assert.Equal(4, Global.Instance.ShipIDToUse);
-        Assert.Contains("TryShip4Count: 1", Screen());
-        Assert.Equal("Ship5", GameObject.Find("ShipIcon").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Assert.Equal(3, Global.Instance.ShipIDToUse);
+        Assert.Contains("TryShip5Count: 1", Screen());
+        Assert.Equal("Ship4", GameObject.Find("ShipIcon").GetComponent<UnityEngine.UI.Image>().sprite.name);
         Assert.DoesNotContain("BuyPopupMessage", Screen());
         Assert.Contains("Coins: 200", Screen());
         NoErrors();
@@ -209,11 +209,11 @@ public class HomeTests : HomeTest
         Tap("DailyGiftIcon#1.OnButtonDailyGift");
         Assert.Contains("Coins: 0", Screen());
         Tap("Achievement.AchievementShow", true);
-        Assert.Contains("AchievementProgress: 1/1", Screen("AchievementTaskItem#11"));
-        Tap("AchievementTaskItem#11.BtnRecvDiamond_Onclick");
+        Assert.Contains("AchievementProgress: 1/1", Screen("AchievementTaskItem#10"));
+        Tap("AchievementTaskItem#10.BtnRecvDiamond_Onclick");
         Assert.Contains("Diamonds: 1", Screen());
-        Assert.Contains("AchievementProgress: 0/5", Screen("AchievementTaskItem#11"));
-        Tap("AchievementTaskItem#11.BtnRecvDiamond_Onclick");
+        Assert.Contains("AchievementProgress: 0/5", Screen("AchievementTaskItem#10"));
+        Tap("AchievementTaskItem#10.BtnRecvDiamond_Onclick");
         Assert.Contains("Diamonds: 1", Screen());
 
         RestartNextDay();
