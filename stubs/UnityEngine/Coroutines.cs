@@ -51,10 +51,10 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour mb, Predicate<Coroutine> match)
+        internal static void StopCoroutines(MonoBehaviour mb)
         {
             foreach (var co in coroutines.ToArray())
-                if (!co.done && co.owner == (object)mb && match(co)) Stop(co);
+                if (!co.done && co.owner == (object)mb) Stop(co);
         }
 
         static void Stop(Coroutine co)

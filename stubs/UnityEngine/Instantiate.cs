@@ -60,7 +60,7 @@ namespace UnityEngine
 
     internal static class Cloner
     {
-        internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3 pos, Quaternion rot, bool setPose)
+        internal static Object Instantiate(Object original, Transform parent, bool worldSpace)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -86,13 +86,7 @@ namespace UnityEngine
                 }
                 clone.name = src.name + "(Clone)";
                 var t = clone.transform;
-                if (setPose)
-                {
-                    t.SetParent(parent, false);
-                    t.position = pos;
-                    t.rotation = rot;
-                }
-                else if (parent != null)
+                if (parent != null)
                 {
                     t.SetParent(parent, false);
                     if (worldSpace) { t.position = src.transform.position; t.rotation = src.transform.rotation; }

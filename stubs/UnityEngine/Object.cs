@@ -31,12 +31,7 @@ namespace UnityEngine
         public override int GetHashCode() => instanceId;
         public override string ToString() => (name ?? "") + " (" + GetType().FullName + ")";
 
-        public static void Destroy(Object obj) => Runtime.Destroy(obj, false);
-        public static void Destroy(Object obj, float t)
-        {
-            if (t <= 0f) Runtime.Destroy(obj, false);
-            else if (!IsNull(obj)) Runtime.DestroyLater(obj, t);
-        }
+        public static void Destroy(Object obj) => Runtime.Destroy(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -44,22 +39,12 @@ namespace UnityEngine
             if (!IsNull(go)) go.transform.root.gameObject.dontDestroy = true;
         }
 
-        public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, default, default, false);
-        public static Object Instantiate(Object original, Transform parent) => Instantiate(original, parent, false);
+        public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false);
         public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) =>
-            Cloner.Instantiate(original, parent, instantiateInWorldSpace, default, default, false);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
-            Cloner.Instantiate(original, null, false, position, rotation, true);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) =>
-            Cloner.Instantiate(original, parent, false, position, rotation, true);
+            Cloner.Instantiate(original, parent, instantiateInWorldSpace);
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
         public static T Instantiate<T>(T original, Transform parent, bool worldSpace) where T : Object =>
             (T)Instantiate((Object)original, parent, worldSpace);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Instantiate((Object)original, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Instantiate((Object)original, position, rotation, parent);
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) => Runtime.FindObjects(type).FirstOrDefault();
@@ -77,14 +62,12 @@ namespace UnityEngine
         string tagValue = "Untagged";
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, Type.EmptyTypes) { }
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             rectTransform = new RectTransform { owner = this };
-            this.components.Add(rectTransform);
+            components.Add(rectTransform);
             Runtime.Register(this);
-            foreach (var t in components) AddComponent(t);
         }
 
         internal bool IsLive => !destroyed && !isAsset;
@@ -127,7 +110,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
-        public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
@@ -158,17 +140,6 @@ namespace UnityEngine
             return false;
         }
 
-        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = rectTransform; t != null; t = t.parentTransform)
-            {
-                var c = t.owner.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
-        }
-
         public static GameObject Find(string name) => Runtime.LiveObjects().FirstOrDefault(go => go.name == name && go.activeInHierarchy);
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
@@ -187,13 +158,8 @@ namespace UnityEngine
         public bool CompareTag(string t) => owner.CompareTag(t);
 
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
-        public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => owner.GetComponentsInChildren(type, includeInactive);
-        public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
-        public Component GetComponentInParent(Type type) => owner.GetComponentInParent(type);
     }
 
     public class Behaviour : Component
@@ -209,7 +175,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb) Runtime.EnabledChanged(mb);
             }
         }
-        public bool isActiveAndEnabled => enabledFlag && owner != null && !destroyed && owner.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -217,30 +182,23 @@ namespace UnityEngine
         internal bool awoken, enableCalled, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartCoroutine(this, routine, null);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
-            var m = Messages.Find(GetType(), methodName, value == null ? 0 : 1);
+            var m = Messages.Find(GetType(), methodName, 0);
             if (m == null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started: no such method on " + GetType().Name);
                 return null;
             }
-            var e = Runtime.Call(this, m, value == null ? null : new[] { value }) as IEnumerator;
+            var e = Runtime.Call(this, m, null) as IEnumerator;
             return e == null ? null : Runtime.StartCoroutine(this, e, methodName);
         }
-        public void StopCoroutine(IEnumerator routine) => Runtime.StopCoroutines(this, c => c.routine == routine);
-        public void StopCoroutine(Coroutine routine) => Runtime.StopCoroutines(this, c => c == routine);
-        public void StopCoroutine(string methodName) => Runtime.StopCoroutines(this, c => c.methodName == methodName);
-        public void StopAllCoroutines() => Runtime.StopCoroutines(this, c => true);
+        public void StopAllCoroutines() => Runtime.StopCoroutines(this);
 
         public void Invoke(string methodName, float time) => Runtime.AddInvoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Runtime.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Runtime.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => Runtime.CancelInvoke(this, methodName);
-        public bool IsInvoking() => Runtime.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Runtime.IsInvoking(this, methodName);
+        public void CancelInvoke() => Runtime.CancelInvoke(this);
 
     }
 }

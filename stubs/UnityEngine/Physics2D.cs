@@ -10,9 +10,7 @@ namespace UnityEngine
     public sealed class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
         public float mass { get; set; } = 1f;
-        public bool simulated { get; set; } = true;
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
@@ -23,15 +21,6 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public Vector2 offset { get; set; }
-        public Bounds bounds
-        {
-            get
-            {
-                var s = Physics2D.Shape(this);
-                return new Bounds(new Vector3(s.cx, s.cy, transform.position.z), new Vector3(s.hx * 2f, s.hy * 2f, 0f));
-            }
-        }
         internal virtual Vector2 Extents(Vector3 scale) => Vector2.zero;
         internal static Vector2 BoxExtents(Vector2 size, Vector3 s) => new Vector2(Math.Abs(size.x * s.x) / 2f, Math.Abs(size.y * s.y) / 2f);
         internal virtual bool IsCircle => false;
@@ -70,9 +59,6 @@ namespace UnityEngine
             names[8] = "Gameplay"; names[9] = "PlayerUnit"; names[10] = "EnemyUnit"; names[11] = "PlayerBullet";
             names[12] = "EnemyBullet"; names[13] = "Item";
         }
-        public int value { get; set; }
-        public static implicit operator int(LayerMask m) => m.value;
-        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
         public static int NameToLayer(string name) => name == null ? -1 : Array.IndexOf(names, name);
     }
 
@@ -102,8 +88,7 @@ namespace UnityEngine
         {
             var t = c.transform;
             var scale = t.lossyScale;
-            var off = t.rotation * Vector3.Scale(c.offset, scale);
-            var p = t.position + off;
+            var p = t.position;
             var e = c.Extents(scale);
             return new ShapeData { c = c, cx = p.x, cy = p.y, hx = e.x, hy = e.y, circle = c.IsCircle, layer = c.gameObject.layer };
         }
@@ -132,11 +117,10 @@ namespace UnityEngine
             {
                 if (!go.IsLive || !go.activeInHierarchy) continue;
                 foreach (var comp in go.components)
-                    if (comp is Rigidbody2D rb && rb.simulated && !rb.destroyed)
+                    if (comp is Rigidbody2D rb && !rb.destroyed)
                     {
                         var t = go.transform;
                         if (rb.velocity.x != 0f || rb.velocity.y != 0f) t.position += (Vector3)(rb.velocity * dt);
-                        if (rb.angularVelocity != 0f) t.Rotate(0, 0, rb.angularVelocity * dt);
                     }
             }
             foreach (var go in Runtime.objects)

@@ -6,29 +6,23 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { Consumable }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
-    public enum PurchaseFailureReason
-    {
-        PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid,
-        UserCancelledPurchase, PaymentDeclined, DuplicateTransaction, Unknown
-    }
+    public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum InitializationFailureReason { }
 
     public interface IStoreListener
     {
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-        void OnInitializeFailed(InitializationFailureReason error);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args);
         void OnPurchaseFailed(Product product, PurchaseFailureReason reason);
     }
 
     public interface IStoreController
     {
-        ProductCollection products { get; }
         void InitiatePurchase(string productId);
     }
 
@@ -44,14 +38,12 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type)
+        public ProductDefinition(string id)
         {
             this.id = id;
-            this.type = type;
         }
 
         public string id { get; }
-        public ProductType type { get; }
     }
 
     public class Product
@@ -82,7 +74,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            if (products.All(p => p.id != id)) products.Add(new ProductDefinition(id, type));
+            if (products.All(p => p.id != id)) products.Add(new ProductDefinition(id));
             return this;
         }
     }
@@ -119,7 +111,7 @@ namespace UnityEngine.Purchasing
             var product = products.WithID(productId);
             if (product == null || !product.availableToPurchase)
             {
-                product ??= new Product { definition = new ProductDefinition(productId, ProductType.Consumable) };
+                product ??= new Product { definition = new ProductDefinition(productId) };
                 listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
             }
             else if (ChargePayment == null || !ChargePayment(product))

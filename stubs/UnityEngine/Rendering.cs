@@ -1,23 +1,13 @@
 // Stand-in for Unity's engine API (rendering, audio and asset data holders, Camera, inspector attributes)
 // written for running the project's code on .NET. Nothing is drawn or played: these only keep state.
 using System;
-using System.Collections.Generic;
-using System.Text;
 
 namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-
-    public class Texture : Object
-    {
-        public int width { get; set; }
-        public int height { get; set; }
-    }
 
     public class Sprite : Object
     {
@@ -28,11 +18,8 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
         public Material() { name = "Material"; }
-        public Color color { get; set; } = Color.white;
-        public void SetTextureScale(string name, Vector2 scale) => scales[name] = scale;
-        public Vector2 GetTextureScale(string name) => scales.TryGetValue(name, out var v) ? v : Vector2.one;
+        public void SetTextureScale(string name, Vector2 scale) { }
     }
 
     public class Renderer : Component
@@ -40,8 +27,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public Material material { get; set; } = new Material();
         public int sortingOrder { get; set; }
-        public Bounds bounds => new Bounds(transform.position, Vector3.Scale(LocalSize(), transform.lossyScale));
-        internal virtual Vector3 LocalSize() => Vector3.zero;
     }
 
     public sealed class MeshRenderer : Renderer { }
@@ -50,14 +35,12 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        internal override Vector3 LocalSize() => sprite != null ? sprite.bounds.size : Vector3.zero;
     }
 
     public sealed class LineRenderer : Renderer
     {
         Vector3[] positions = new Vector3[0];
         public float startWidth { get; set; } = 1f;
-        public float widthMultiplier { get; set; } = 1f;
         public int positionCount
         {
             get => positions.Length;
@@ -72,29 +55,22 @@ namespace UnityEngine
     public sealed class TrailRenderer : Renderer
     {
         public float widthMultiplier { get; set; } = 1f;
-        public float time { get; set; } = 5f;
-        public void Clear() { }
     }
 
     public sealed class TextMesh : Component
     {
         public string text { get; set; } = "";
-        public Color color { get; set; } = Color.white;
-        public int fontSize { get; set; }
     }
 
     public sealed class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
-        public void Clear() { }
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class AudioClip : Object
     {
         public AudioClip() { name = "AudioClip"; }
-        public float length { get; set; } = 1f;
     }
 
     public sealed class AudioSource : Behaviour
@@ -102,36 +78,21 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool isPlaying { get; private set; }
-        public AudioClip LastPlayedClip { get; private set; }
-        public int PlayCount { get; private set; }
 
-        public void Play() { isPlaying = clip != null; Played(clip); }
-        public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip c) => Played(c);
-        public void PlayOneShot(AudioClip c, float volumeScale) => Played(c);
-        void Played(AudioClip c)
-        {
-            if (c == null) return;
-            LastPlayedClip = c;
-            PlayCount++;
-        }
+        public void PlayOneShot(AudioClip c) { }
     }
 
     public class TextAsset : Object
     {
         readonly string content;
-        public TextAsset() : this("") { }
         public TextAsset(string text) { content = text ?? ""; name = ""; }
         public string text => content;
-        public byte[] bytes => Encoding.UTF8.GetBytes(content);
         public override string ToString() => content;
     }
 
     public sealed class CanvasGroup : Component
     {
         public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
     }
 
     public sealed class Camera : Behaviour

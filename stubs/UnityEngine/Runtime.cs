@@ -34,8 +34,6 @@ namespace UnityEngine
         {
             var all = Runtime.behaviours.ToArray();
             foreach (var mb in all) if (!mb.destroyed) Runtime.SendTo(mb, "OnApplicationFocus", false);
-            foreach (var mb in all) if (!mb.destroyed) Runtime.SendTo(mb, "OnApplicationPause", true);
-            foreach (var mb in all) if (!mb.destroyed) Runtime.SendTo(mb, "OnApplicationQuit");
         }
     }
 
@@ -44,12 +42,11 @@ namespace UnityEngine
         internal static double clock, unscaledClock, fixedAccumulator;
         internal static bool inFixedStep;
         static float scale = 1f;
-        static float frameDelta, unscaledFrameDelta;
+        static float frameDelta;
 
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
         public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float time => (float)clock;
         public static float realtimeSinceStartup => (float)unscaledClock;
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
         public static int frameCount { get; private set; }
@@ -57,7 +54,6 @@ namespace UnityEngine
         internal static void Advance(float frame)
         {
             frameCount++;
-            unscaledFrameDelta = frame;
             frameDelta = frame * scale;
             unscaledClock += frame;
             clock += frameDelta;
@@ -68,7 +64,7 @@ namespace UnityEngine
         {
             clock = unscaledClock = fixedAccumulator = 0;
             fixedDeltaTime = 0.02f;
-            frameDelta = unscaledFrameDelta = 0f;
+            frameDelta = 0f;
             scale = 1f;
             frameCount = 0;
             inFixedStep = false;
@@ -119,7 +115,6 @@ namespace UnityEngine
         internal static int prefabDepth, deferDepth, suspendDepth;
         internal static bool inFrame;
         static readonly List<GameObject> pendingDetach = new List<GameObject>();
-        static readonly List<(Object obj, double due)> pendingDestroys = new List<(Object, double)>();
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 
         internal static void Report(Exception e, string where)
@@ -223,7 +218,7 @@ namespace UnityEngine
                     if (c is MonoBehaviour mb)
                     {
                         DisableComponent(mb);
-                        StopCoroutines(mb, co => true);
+                        StopCoroutines(mb);
                     }
             }
             foreach (var child in go.rectTransform.children.ToArray()) SyncHierarchy(child.owner);
@@ -249,7 +244,7 @@ namespace UnityEngine
 
         // ---- destruction ----
 
-        internal static void Destroy(Object obj, bool immediate)
+        internal static void Destroy(Object obj)
         {
             if (Object.IsNull(obj) || obj.destroying) return;
             if ((obj as GameObject ?? (obj as Component)?.owner)?.isAsset == true)
@@ -257,13 +252,11 @@ namespace UnityEngine
                 Debug.LogError("Destroying assets is not permitted to avoid data loss: " + obj.name);
                 return;
             }
-            if (obj is GameObject go) DestroyGameObject(go, immediate);
+            if (obj is GameObject go) DestroyGameObject(go, false);
             else if (obj is Transform) Debug.LogError("Destroying the transform component is not allowed.");
             else if (obj is Component c) DestroyComponent(c);
             else obj.destroyed = true;
         }
-
-        internal static void DestroyLater(Object obj, float delay) => pendingDestroys.Add((obj, Time.clock + delay));
 
         static void DestroyGameObject(GameObject go, bool immediate)
         {
@@ -272,13 +265,6 @@ namespace UnityEngine
             foreach (var t in subtree)
                 foreach (var c in t.owner.components.ToArray())
                     if (c is MonoBehaviour mb && !mb.destroyed) DisableComponent(mb);
-            foreach (var t in subtree)
-                foreach (var c in t.owner.components.ToArray())
-                    if (c is MonoBehaviour mb && !mb.destroyed && mb.awoken)
-                    {
-                        mb.destroying = true;
-                        SendTo(mb, "OnDestroy");
-                    }
             foreach (var t in subtree)
             {
                 t.owner.destroyed = true;
@@ -307,7 +293,6 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 DisableComponent(mb);
-                if (mb.awoken) SendTo(mb, "OnDestroy");
                 ForgetBehaviour(mb);
             }
             c.destroyed = true;
@@ -316,8 +301,8 @@ namespace UnityEngine
 
         static void ForgetBehaviour(MonoBehaviour mb)
         {
-            StopCoroutines(mb, co => true);
-            CancelInvoke(mb, null);
+            StopCoroutines(mb);
+            CancelInvoke(mb);
         }
 
         // ---- Invoke ----
@@ -328,18 +313,11 @@ namespace UnityEngine
             invokes.Add(new InvokeEntry { owner = mb, method = method, due = Time.clock + Math.Max(0f, delay), rate = rate });
         }
 
-        internal static void CancelInvoke(MonoBehaviour mb, string method)
+        internal static void CancelInvoke(MonoBehaviour mb)
         {
             foreach (var e in invokes)
-                if (e.owner == (object)mb && (method == null || e.method == method)) e.cancelled = true;
+                if (e.owner == (object)mb) e.cancelled = true;
             invokes.RemoveAll(e => e.cancelled);
-        }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            foreach (var e in invokes)
-                if (!e.cancelled && e.owner == (object)mb && (method == null || e.method == method)) return true;
-            return false;
         }
 
         static void RunInvokes()
@@ -393,16 +371,8 @@ namespace UnityEngine
                         StartCoroutine(mb, routine, "Start");
                 }
                 ForEachStarted("Update");
-
-                foreach (var (obj, due) in pendingDestroys.ToArray())
-                    if (Time.clock >= due - 1e-6)
-                    {
-                        pendingDestroys.Remove((obj, due));
-                        Destroy(obj, false);
-                    }
                 RunInvokes();
                 RunCoroutines(false);
-                ForEachStarted("LateUpdate");
                 RunCoroutines(true);
                 Input.EndFrame();
             }
@@ -454,7 +424,6 @@ namespace UnityEngine
             behaviours.Clear();
             coroutines.Clear();
             invokes.Clear();
-            pendingDestroys.Clear();
             pendingDetach.Clear();
             deferDepth = suspendDepth = 0;
             Physics2D.ClearContacts();

@@ -5,17 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
-        internal void Complete()
-        {
-            isDone = true;
-            progress = 1f;
-        }
-    }
+    public class AsyncOperation : YieldInstruction { }
 }
 
 namespace UnityEngine.SceneManagement
@@ -29,7 +19,6 @@ namespace UnityEngine.SceneManagement
     {
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         static string pending;
-        static AsyncOperation pendingOp;
         static Scene active = new Scene { name = "" };
 
         // Host API: the code that builds the scene's objects.
@@ -44,21 +33,13 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
-            pendingOp?.Complete();
             pending = sceneName;
-            pendingOp = new AsyncOperation();
-            return pendingOp;
-        }
-
-        internal static void ClearPending()
-        {
-            pending = null;
-            pendingOp = null;
+            return new AsyncOperation();
         }
 
         internal static void Reset()
         {
-            ClearPending();
+            pending = null;
             active = new Scene { name = "" };
         }
 
@@ -67,10 +48,8 @@ namespace UnityEngine.SceneManagement
         internal static void PerformPendingLoad()
         {
             if (pending == null) return;
-            var op = pendingOp;
-            if (op != null && !op.allowSceneActivation) { op.progress = 0.9f; return; }
             string name = pending;
-            ClearPending();
+            pending = null;
             if (!builders.TryGetValue(name, out var build))
             {
                 Console.Error.WriteLine("Error: Scene '" + name + "' couldn't be loaded because it has not been registered.");
@@ -83,7 +62,6 @@ namespace UnityEngine.SceneManagement
             catch (Exception e) { Runtime.Report(e, "scene builder '" + name + "'"); }
             finally { Runtime.deferDepth--; }
             Runtime.FlushDeferred();
-            op?.Complete();
         }
     }
 }

@@ -9,11 +9,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        Mouse0 = 323, Mouse1, Mouse2,
+        Escape = 27, A = 97, T = 116,
     }
 
     public static class Input
@@ -27,9 +23,8 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
-        public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key) || (key == KeyCode.Mouse0 && down);
-        public static bool GetKey(KeyCode key) => keysHeld.Contains(key) || (key == KeyCode.Mouse0 && held);
-        public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key) || (key == KeyCode.Mouse0 && up);
+        public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
+        public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
 
         // Host API: the mouse state the next frame sees; edges come from the change of `pressed`.
         public static void SetMouse(Vector2 screenPos, bool pressed)
@@ -38,7 +33,7 @@ namespace UnityEngine
             pendingPressed = pressed;
         }
 
-        // Host API: GetKeyDown/GetKey during the next frame, GetKeyUp the frame after.
+        // Host API: GetKeyDown during the next frame, GetKeyUp the frame after.
         public static void PressKey(KeyCode key) => pendingKeys.Add(key);
 
         internal static void BeginFrame()
@@ -98,7 +93,6 @@ namespace UnityEngine
         }
         public static string dataPath => AppContext.BaseDirectory;
         public static string identifier => "com.example.spaceshooter";
-        public static bool isPlaying => true;
 
         public static void Quit()
         {
@@ -112,13 +106,8 @@ namespace UnityEngine
     {
         static bool Verbose => Environment.GetEnvironmentVariable("UNITY_LOG") == "1";
         public static void Log(object message) { if (Verbose) Console.Error.WriteLine(message); }
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) { if (Verbose) Console.Error.WriteLine("Warning: " + message); }
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
-        public static void LogException(Exception exception, Object context) => LogException(exception);
     }
 
     public static class PlayerPrefs
@@ -188,18 +177,12 @@ namespace UnityEngine
 
         // Host API: a prefab built lazily on first use through Host.Prefab, then cached.
         public static void Register(string path, Func<GameObject> build) => registry[Norm(path)] = new Entry { build = build };
-        public static void Register(string path, Object asset)
-        {
-            path = Norm(path);
-            if (asset != null) asset.name = LastSegment(path);
-            registry[path] = new Entry { asset = asset };
-        }
 
         static string LastSegment(string path) => path.Substring(path.LastIndexOf('/') + 1);
 
         static Object AssetOf(string path, Entry e)
         {
-            if (e.asset == null && e.build != null)
+            if (e.asset == null)
             {
                 e.asset = Host.Prefab(e.build);
                 if (e.asset != null) e.asset.name = LastSegment(path);
@@ -240,7 +223,6 @@ namespace UnityEngine
         }
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type type)
         {
             path = Norm(path);
@@ -254,11 +236,6 @@ namespace UnityEngine
                 var found = Match(AssetOf(path, e), type);
                 if (found != null) return found;
             }
-            if (type != typeof(TextAsset) && type.IsAssignableFrom(typeof(TextAsset)))
-            {
-                var file = FindFile(path);
-                if (file != null) return LoadText(file);
-            }
             return null;
         }
 
@@ -268,7 +245,6 @@ namespace UnityEngine
             foreach (var o in LoadAll(path, typeof(T))) list.Add((T)o);
             return list.ToArray();
         }
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
         public static Object[] LoadAll(string path, Type type)
         {
             var folder = Norm(path);
@@ -279,8 +255,6 @@ namespace UnityEngine
                 var found = Match(AssetOf(key, registry[key]), type);
                 if (found != null) result.Add(found);
             }
-            if (type.IsAssignableFrom(typeof(TextAsset)))
-                foreach (var f in Files(Path.Combine(Root, folder))) result.Add(LoadText(f));
             return result.ToArray();
         }
     }

@@ -1,11 +1,10 @@
 // Stand-in for Unity's engine API (Transform and RectTransform hierarchy maths)
 // written for running the project's code on .NET.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -33,10 +32,7 @@ namespace UnityEngine
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
 
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
-
-        public Transform parent { get => parentTransform; set => SetParent(value, true); }
+        public Transform parent => parentTransform;
         public Transform root
         {
             get
@@ -46,8 +42,6 @@ namespace UnityEngine
                 return t;
             }
         }
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -93,8 +87,6 @@ namespace UnityEngine
 
         public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
 
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-
         internal List<Transform> SubtreeSnapshot()
         {
             var list = new List<Transform>();
@@ -104,8 +96,6 @@ namespace UnityEngine
         }
 
         // Rotations in local space, as Unity's default Space.Self.
-        public void Rotate(Vector3 eulers) => localRot = localRot * Quaternion.Euler(eulers);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
         public void Rotate(Vector3 axis, float angle) => localRot = localRot * Quaternion.AngleAxis(angle, axis);
 
         // World = parent chain of translate * rotate * scale.
@@ -122,17 +112,10 @@ namespace UnityEngine
         }
     }
 
-    // Every GameObject's transform is a RectTransform here (anchors centred, pivot centred),
-    // so anchoredPosition is simply the local x/y position.
+    // Every GameObject's transform is a RectTransform here (anchors centred, pivot centred).
     public sealed class RectTransform : Transform
     {
         internal RectTransform() { }
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-        public Vector2 anchoredPosition
-        {
-            get => localPosition;
-            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
-        }
-        public Rect rect => new Rect(-sizeDelta.x / 2f, -sizeDelta.y / 2f, sizeDelta.x, sizeDelta.y);
     }
 }
