@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine.Advertisements
 {
-    public enum ShowResult { Failed, Skipped, Finished }
+    public enum ShowResult { Finished }
 
     public class ShowOptions
     {
@@ -13,14 +13,8 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        // How many ads were shown since the process started.
-        public static int ShowCount;
-
-        public static bool IsReady(string placementId = null) => true;
-
         public static void Show(string placementId, ShowOptions options)
         {
-            ShowCount++;
             Console.WriteLine("Ad: " + placementId + " watched");
             options?.resultCallback?.Invoke(ShowResult.Finished);
         }

@@ -5,17 +5,15 @@ using System.Collections.Generic;
 
 namespace Firebase.Analytics
 {
-    public sealed record LoggedEvent(string Name, string ParameterName, string ParameterValue);
+    public sealed record LoggedEvent(string Name, string ParameterValue);
 
     public static class FirebaseAnalytics
     {
         public static readonly List<LoggedEvent> LoggedEvents = new List<LoggedEvent>();
 
-        public static void LogEvent(string name) => LogEvent(name, null, null);
-
         public static void LogEvent(string name, string parameterName, string parameterValue)
         {
-            lock (LoggedEvents) LoggedEvents.Add(new LoggedEvent(name, parameterName, parameterValue));
+            lock (LoggedEvents) LoggedEvents.Add(new LoggedEvent(name, parameterValue));
             if (Environment.GetEnvironmentVariable("UNITY_LOG") == "1")
                 Console.Error.WriteLine(parameterValue == null ? "Analytics: " + name : "Analytics: " + name + " " + parameterValue);
         }

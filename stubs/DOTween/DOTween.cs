@@ -16,7 +16,7 @@ namespace DG.Tweening
     // The eases the project uses.
     public enum Ease
     {
-        Unset, Linear, InOutSine, InQuad, OutQuad, InBack, OutBack, OutBounce
+        Linear, InOutSine, InQuad, OutQuad, InBack, OutBack, OutBounce
     }
 
     public static class DOTween
@@ -27,10 +27,6 @@ namespace DG.Tweening
         public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
             => Add(new ValueTweener(null, duration, new Vector3(endValue, 0, 0),
                 () => new Vector3(getter(), 0, 0), v => setter((int)Math.Round(v.x))));
-
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-            => Add(new ValueTweener(null, duration, new Vector3(endValue, 0, 0),
-                () => new Vector3(getter(), 0, 0), v => setter(v.x)));
 
         // Sends the tweens with this target to their end (OnComplete included) and kills them;
         // tweens with infinite loops are left alone, as in DOTween.

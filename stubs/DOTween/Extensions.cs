@@ -8,8 +8,7 @@ namespace DG.Tweening
     public static class ShortcutExtensions
     {
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
-            => Vector(target, duration, endValue, () => target.position,
-                v => target.position = snapping ? new Vector3(MathF.Round(v.x), MathF.Round(v.y), MathF.Round(v.z)) : v);
+            => Vector(target, duration, endValue, () => target.position, v => target.position = v);
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration)
             => Float(target, duration, endValue, () => target.position.y,

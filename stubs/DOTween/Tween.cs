@@ -178,7 +178,7 @@ namespace DG.Tweening
                     if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return 7.5625f * t * t + 0.9375f; }
                     t -= 2.625f / 2.75f;
                     return 7.5625f * t * t + 0.984375f;
-                default: return 1f - (1f - t) * (1f - t);   // OutQuad, also DOTween's default for Unset
+                default: return 1f - (1f - t) * (1f - t);   // OutQuad
             }
         }
     }

@@ -1,6 +1,5 @@
 // Stand-in for the UnityMainThreadDispatcher script (runs queued work on the main thread), written for running the project's code on .NET.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.ExceptionServices;
 using UnityEngine;
@@ -31,8 +30,6 @@ public class UnityMainThreadDispatcher : MonoBehaviour
     {
         lock (queue) queue.Enqueue(action);
     }
-
-    public void Enqueue(IEnumerator action) => Enqueue(() => StartCoroutine(action));
 
     void Awake()
     {
