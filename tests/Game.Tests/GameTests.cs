@@ -4,7 +4,6 @@
  * moves by touch; the tests read the screen and the saved data.
  */
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
