@@ -57,7 +57,7 @@ namespace UnityEngine
                 if (!co.done && co.owner == (object)mb) Stop(co);
         }
 
-        static void Stop(Coroutine co)
+        internal static void Stop(Coroutine co)
         {
             co.done = true;
             if (co.child != null && co.waitObject is IEnumerator && !co.child.done) Stop(co.child);

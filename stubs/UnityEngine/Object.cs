@@ -194,6 +194,7 @@ namespace UnityEngine
             return e == null ? null : Runtime.StartCoroutine(this, e, methodName);
         }
         public void StopAllCoroutines() => Runtime.StopCoroutines(this);
+        public void StopCoroutine(Coroutine routine) { if (routine != null) Runtime.Stop(routine); }
 
         public void Invoke(string methodName, float time) => Runtime.AddInvoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
