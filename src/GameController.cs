@@ -379,8 +379,8 @@ public class GameController : MonoBehaviour
                     Game.Gold += 15;
                     if (!Global.Instance.isEditorMode)
                     {
-                        DailyMission.Instance.AddMission(2, Game.Gold);
-                        DataController.Instance.Player.TotalCoin += Game.Gold;
+                        DailyMission.Instance.AddMission(2, 15);
+                        DataController.Instance.Player.TotalCoin += 15;
                         DataController.Instance.SaveLocal();
                         Achievement.Instance.LevelCompare(currentWave, 6);
                     }

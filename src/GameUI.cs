@@ -28,6 +28,7 @@ public class GameUI : MonoBehaviour
     private PauseUI pauseUI;
 
     private float playTime;
+    private Coroutine shieldIconTimer;
 
     private void Start()
     {
@@ -70,7 +71,8 @@ public class GameUI : MonoBehaviour
 
     public void ShowShieldIcon(float duration)
     {
-        StartCoroutine(CoShowIcon(shieldIcon, duration));
+        if (shieldIconTimer != null) StopCoroutine(shieldIconTimer);
+        shieldIconTimer = StartCoroutine(CoShowIcon(shieldIcon, duration));
     }
 
     private IEnumerator CoShowIcon(GameObject icon, float duration)

@@ -43,6 +43,7 @@ public class MultiplayController : MonoBehaviour
                 else
                 {
                     playerType = UnityEngine.Random.Range(0, 2);
+                    type = type || playerType == 1;
                     Players[i].SetUp(playerType, playerData);
                 }
             }
@@ -124,7 +125,7 @@ public class MultiplayController : MonoBehaviour
 
         for (int i = 0; i < Global.Instance.NumPvpPlayers; i++)
         {
-            if (score < Players[i].Score)
+            if (unitsDestroyed < Players[i].UnitsDestroyed)
             {
                 return false;
             }

@@ -271,9 +271,9 @@ public class PlayerAircraft : BaseUnit
             case 2:
                 // Ship 2 mirrors its muzzles about the centre, each pair 0.15 further out and 0.05
                 // lower. With 5 muzzles, index 0 sits at (0,0), 1 and 4 at (±0.15,-0.1), and 2 and
-                // 3 at (±0.3,-0.15).
+                // 3 at (±0.3,-0.15); with 4, 0 and 3 sit at (±0.075,-0.05), 1 and 2 at (±0.225,-0.1).
                 Weapon.MuzzlePositions = new Vector2[UpgradeCount];
-                for(int i = 0; i<= UpgradeCount / 2; i++)
+                for(int i = 0; i < (UpgradeCount + 1) / 2; i++)
                 {
                     if(UpgradeCount % 2 != 0)
                     {
@@ -287,8 +287,8 @@ public class PlayerAircraft : BaseUnit
                     }
                     else
                     {
-                        Weapon.MuzzlePositions[i] = new Vector2(i * Mathf.Abs(0.15f), -0.05f - i * 0.05f);
-                        Weapon.MuzzlePositions[UpgradeCount - i - 1] = new Vector2(-i * Mathf.Abs(0.15f), -0.05f - i * 0.05f);
+                        Weapon.MuzzlePositions[i] = new Vector2((i + 0.5f) * Mathf.Abs(0.15f), -0.05f - i * 0.05f);
+                        Weapon.MuzzlePositions[UpgradeCount - i - 1] = new Vector2(-(i + 0.5f) * Mathf.Abs(0.15f), -0.05f - i * 0.05f);
                     }
                 }
                 Weapon.NumSimultaneousBullets = Weapon.TotalBullets = 1;
@@ -312,7 +312,8 @@ public class PlayerAircraft : BaseUnit
         ChangeShip();
         // The level is UpgradeCount capped at PowerShip[ShipID]. Ships below 3 add the bonus for
         // each level above 1: a table value of 0.4 with a bonus of 0.1 gives 0.6 at level 3, and
-        // 0.8 at level 8 with a cap of 5. Ships 3 and 4 use only the table.
+        // 0.8 at level 8 with a cap of 5. Ships 3 and 4 use only the table (its last entry past
+        // its end).
         if(ShipID < 3)
         {
             if(UpgradeCount <= Global.Instance.PowerShip[ShipID])
@@ -328,11 +329,11 @@ public class PlayerAircraft : BaseUnit
         {
             if (UpgradeCount <= Global.Instance.PowerShip[ShipID])
             {
-                Weapon.BulletDamage = Aircraft.BaseBulletDamage[UpgradeCount - 1];
+                Weapon.BulletDamage = Aircraft.BaseBulletDamage[Mathf.Min(UpgradeCount, Aircraft.BaseBulletDamage.Length) - 1];
             }
             else
             {
-                Weapon.BulletDamage = Aircraft.BaseBulletDamage[Global.Instance.PowerShip[ShipID] - 1];
+                Weapon.BulletDamage = Aircraft.BaseBulletDamage[Mathf.Min(Global.Instance.PowerShip[ShipID], Aircraft.BaseBulletDamage.Length) - 1];
             }
         }
 
@@ -360,8 +361,8 @@ public class PlayerAircraft : BaseUnit
         Avatar = AircraftAssetController.Instance.PlayerAircrafts[value].Avatar;
         BulletID = AircraftAssetController.Instance.PlayerAircrafts[value].BulletID;
         ShipID = AircraftAssetController.Instance.PlayerAircrafts[value].ShipID;
-        BulletSpeed = AircraftAssetController.Instance.PlayerAircrafts[value].BulletSpeed;
-        UpgradeBulletDamage = AircraftAssetController.Instance.PlayerAircrafts[value].UpgradeBulletDamage;
+        BulletSpeed = Aircraft.BulletSpeed = AircraftAssetController.Instance.PlayerAircrafts[value].BulletSpeed;
+        UpgradeBulletDamage = Aircraft.UpgradeBulletDamage = AircraftAssetController.Instance.PlayerAircrafts[value].UpgradeBulletDamage;
 
         Aircraft.MaxUpgrade = 17;
         SetSkinActive(true);
@@ -372,8 +373,8 @@ public class PlayerAircraft : BaseUnit
 
         Aircraft.MaxUpgrade = 17;
         // Each case sets the lights, the damage table and the rates, then calls StopFire and Fire
-        // so the new bullet and rate take effect. Ship 3's tables have 15 entries, so its
-        // UpgradeCount must stay at 15 or below.
+        // so the new bullet and rate take effect. Ships 3 and 4 have 15 missile rates: levels 16
+        // and 17 use the last.
         switch (value)
         {
             case 0:
@@ -414,7 +415,7 @@ public class PlayerAircraft : BaseUnit
                 Aircraft.UpgradeBulletDamage = 0.1f;
                 Weapon.BulletSpeed = Aircraft.BulletSpeed;
                 Weapon.FireRate = 1f;
-                Weapon.MissileFireRate = Aircraft.BaseMissileFireRate[UpgradeCount - 1];
+                Weapon.MissileFireRate = Aircraft.BaseMissileFireRate[Mathf.Min(UpgradeCount, 15) - 1];
                 Weapon.StopFire();
                 Weapon.Fire(0f);
                 break;
@@ -427,7 +428,7 @@ public class PlayerAircraft : BaseUnit
                 Weapon.FireRate = 1f;
                 // The table overwrites the rate of 1, so level 1 fires every 0.8 s and level 13
                 // and up every 0.25 s.
-                Weapon.FireRate = Aircraft.BaseMissileFireRate[UpgradeCount - 1];
+                Weapon.FireRate = Aircraft.BaseMissileFireRate[Mathf.Min(UpgradeCount, 15) - 1];
                 Weapon.StopFire();
                 Weapon.Fire(0f);
                 break;

@@ -6,6 +6,7 @@ public class PowerUpController : MonoBehaviour
 {
     public List<PowerUp> ListItemsToUse = new List<PowerUp>();
     private int lastUpgradeCount { get; set; }
+    private Coroutine shieldTimer;
 
     #region Unity Events
 
@@ -76,7 +77,8 @@ public class PowerUpController : MonoBehaviour
             case PowerUp.Shield:
 
                 player.IsInvincible = true;
-                StartCoroutine(CoRemoveShield(player, 20));
+                if (shieldTimer != null) StopCoroutine(shieldTimer);
+                shieldTimer = StartCoroutine(CoRemoveShield(player, 20));
 
                 gameUI.ShowShieldIcon(20);
                 break;

@@ -136,6 +136,7 @@ public class ResultUI : SimplePopup
                 txtGold.text = animatedValue.ToString();
             }).OnComplete(() =>
             {
+                animatedValue = 0;
                 DOTween.To(() => animatedValue, x => animatedValue = x, score, 0.4f)
                 .SetDelay(0.4f).OnUpdate(() =>
                 {

@@ -109,8 +109,9 @@ public class UnitController : MonoBehaviour
             ListAllUnits.Add(unit);
             unit.SquadPos = unit.transform.localPosition;
             unit.SetSkinActive(false);
-            singlePathTime = (unit.Data.FollowType > 0) ? movePatterns[unit.Data.MovePattern].duration
-                : unit.Data.MoveDelay + movePatterns[unit.Data.MovePattern].duration;
+            if (movePatterns.ContainsKey(unit.Data.MovePattern))
+                singlePathTime = (unit.Data.FollowType > 0) ? movePatterns[unit.Data.MovePattern].duration
+                    : unit.Data.MoveDelay + movePatterns[unit.Data.MovePattern].duration;
             if (singlePathTime > mostDelay)
             {
                 mostDelay = singlePathTime;
@@ -134,12 +135,14 @@ public class UnitController : MonoBehaviour
 
 
                 dotpath = test;
+                float patternDuration = dotpath.duration;
 
                 if (levelData[currentWave].Units[i].MoveDuration > 0)
                 {
                     dotpath.duration = levelData[currentWave].Units[i].MoveDuration;
                 }
                 unit.StartToMove(dotpath, currentWave, i);
+                dotpath.duration = patternDuration;
             }
         }
 
@@ -209,11 +212,11 @@ public class UnitController : MonoBehaviour
         {
             case 1:
                 origin = -1;
-                direction = new Vector2(1f, -1f) * Mathf.Asin(Mathf.Deg2Rad * 45f);
+                direction = new Vector2(1f, -1f) * Mathf.Sin(Mathf.Deg2Rad * 45f);
                 break;
             case 2:
                 origin = 1;
-                direction = new Vector2(-1f, -1f) * Mathf.Asin(Mathf.Deg2Rad * 45f);
+                direction = new Vector2(-1f, -1f) * Mathf.Sin(Mathf.Deg2Rad * 45f);
                 break;
             default:
                 break;
@@ -239,7 +242,7 @@ public class UnitController : MonoBehaviour
         }
         else
         {
-            meteor.transform.position = new Vector3((UIController.ScreenSize.x / 2) - UnityEngine.Random.Range(0f, (UIController.ScreenSize.x) / 2), Constants.CameraSize + 1f);
+            meteor.transform.position = new Vector3(direction * ((UIController.ScreenSize.x / 2) - UnityEngine.Random.Range(0f, (UIController.ScreenSize.x) / 2)), Constants.CameraSize + 1f);
         }
 
         meteor.Activate(force, newsize);

@@ -199,6 +199,45 @@ public class EditorTests : GameTest
     }
 
     [Fact]
+    public void PlayedWaveLeavesItsMovePatternsAsTheyAreAndSpawnsAUnitWhosePatternIsUnknown()
+    {
+        Start("WavePatternEditor");
+        Tap("EditorSpawnField.OnPointerEnter");
+        Click(2, 4);
+        Click(5, 4);
+        Click(9, 4);
+        Tap("EditorSpawnField.OnEditToggled");
+        Tap("WavePatternEditor.OnBatchEditToggled");
+        Type("key T");
+        Tap("WavePatternEditor.OnSetMovePattern", "dive");
+        Tap("WavePatternEditor.OnSetHP", 2);
+        Tap("WavePatternEditor.OnBatchEditToggled");
+        Click(2, 4);
+        Tap("WavePatternEditor.OnSetMovePattern", "Dive");
+        Click(5, 4);
+        Tap("WavePatternEditor.OnSetMoveDuration", 4);
+        string shipped = File.ReadAllText(LevelFile(7));
+        try
+        {
+            Tap("WavePatternEditor.OnSaveWave", 7, 1);
+            Restart();
+            Wait(1);
+            Tap("CampaignScreen.OnButtonStage");
+            Wait(0.5f);
+            Tap("UIButtonSimple#6.OnPointerClick");
+            Tap("LevelInfoPopup.OnPlay");
+            Wait(1.2f);
+            Assert.Equal(new[] { "Dive 0", "dive 4", "dive 0" }, UnitController.Instance.ListAllUnits.Select(u => u.Data.MovePattern + " " + u.Data.MoveDuration));
+            Assert.Equal(1.5f, Resources.Load<DG.Tweening.DOTweenPath>("MovePatterns/dive").duration);
+            NoErrors();
+        }
+        finally
+        {
+            File.WriteAllText(LevelFile(7), shipped);
+        }
+    }
+
+    [Fact]
     public void UnitsPlacedFromOneEntryKeepTheirOwnWeaponsThroughSaveAndLoad()
     {
         StartAdding(1);

@@ -109,6 +109,18 @@ public class GameTests : GameTest
         WaitUntil(() => !drop.IsActive, 10);
     }
 
+    /// <summary>
+    /// A pickup of that name and value dropped just above the ship, as an enemy or a boss drops it, and caught.
+    /// </summary>
+    private static void CatchDropped<T>(string name, float value = 0) where T : BaseItem
+    {
+        T drop = ObjectPool.Spawn<T>(name, UnitController.Instance.SpawnField);
+        drop.Value = value;
+        drop.transform.position = Ship.transform.position + Vector3.up;
+        drop.Activate();
+        WaitUntil(() => !drop.gameObject.activeSelf, 2);
+    }
+
     [Fact]
     public void ItemsChosenBeforePlayDropFirstAndApplyWhenCaught()
     {
@@ -128,9 +140,20 @@ public class GameTests : GameTest
         Catch("PowerMax");
         Assert.True(Shows("PowerMaxIconLabel: POWER MAX"));
         Assert.Equal(17, Ship.UpgradeCount);
+        // Ship 4 at level 17 takes its last missile rate and its own bullet speed.
+        CatchDropped<ItemShip>("ItemShip", 4);
+        Assert.Equal(4, Ship.ShipID);
+        Assert.Equal(0.25f, Ship.Weapon.FireRate);
+        Assert.Equal(14f, Ship.Weapon.BulletSpeed);
         Catch("Shield");
         Assert.True(Shows("ShieldIconLabel: SHIELD"));
         Assert.True(Ship.IsInvincible);
+        // A second shield gives its full 20 s, the icon with it.
+        Wait(2);
+        CatchDropped<ItemUpgrade>("Shield");
+        Wait(19);
+        Assert.True(Ship.IsInvincible && Shows("ShieldIconLabel: SHIELD"));
+        WaitUntil(() => !Ship.IsInvincible && !Shows("ShieldIconLabel: SHIELD"), 2);
         Assert.Equal(new[] { 0, 0, 0, 0 }, Player.SpecialItemsUsed.Take(4));
         NoErrors();
     }
@@ -152,6 +175,33 @@ public class GameTests : GameTest
         Assert.Equal(0, UnitController.Instance.MeteoriteCount);
         Assert.True(Shows("Lives: x1"));
         NoErrors();
+    }
+
+    [Fact]
+    public void MeteoritesFromTheLeftEnterOnTheLeft()
+    {
+        string file = System.IO.Path.Combine(Application.dataPath, "Resources", "Levels", "7-1.xml");
+        string shipped = System.IO.File.ReadAllText(file);
+        try
+        {
+            System.IO.File.WriteAllText(file, "<XMLLevel><Meteor>1</Meteor><Count>10</Count><HPBase>100</HPBase><Duration>2</Duration>"
+                + "<Origin>1</Origin><MeteorSpeed>3</MeteorSpeed></XMLLevel>");
+            Start();
+            PlayCampaign(7);
+            System.Collections.Generic.HashSet<Meteorite> seen = new System.Collections.Generic.HashSet<Meteorite>();
+            WaitUntil(() =>
+            {
+                foreach (Meteorite meteor in UnityEngine.Object.FindObjectsOfType<Meteorite>().Where(m => m.IsActive && seen.Add(m)))
+                {
+                    Assert.True(meteor.transform.position.x < 0.1f, "a meteorite entered at x " + meteor.transform.position.x);
+                }
+                return seen.Count == 10;
+            }, 5);
+        }
+        finally
+        {
+            System.IO.File.WriteAllText(file, shipped);
+        }
     }
 
     /// <summary>
@@ -224,6 +274,9 @@ public class GameTests : GameTest
         Assert.Equal(ship, Global.Instance.ShipIDToUse);
         Assert.Equal("Ship" + (ship + 1), Ship.Avatar.name);
         Assert.Equal("B" + (ship + 3), Ship.Weapon.BulletID);
+        // Boss mode flies at level 10: ship 2's ten muzzles stand 0.15 apart, mirrored about the centre.
+        CatchDropped<ItemShip>("ItemShip", 2);
+        Assert.Equal(Enumerable.Range(0, 10).Select(i => Math.Round((i - 4.5) * 0.15, 3)), Ship.Weapon.MuzzlePositions.Select(m => Math.Round(m.x, 3)).OrderBy(x => x));
         WaitUntil(() => ResultShown("BtnNext"), 20);
         Assert.True(Shows("ResultScore: 500"));
         Assert.Equal(1, Data.BossEasyStar[0]);
@@ -324,10 +377,10 @@ public class GameTests : GameTest
         Assert.Equal(15, Player.TotalCoin);
         WaitUntil(() => UnitController.Instance.ObjectCount > 0, 5);
         WaitUntil(() => Shows("Wave: WAVE 31/29"), 60);
-        Assert.Equal(15 + 30, Player.TotalCoin);
+        Assert.Equal(30, Player.TotalCoin);
         WaitUntil(() => UnitController.Instance.ObjectCount > 0, 5);
         WaitUntil(() => Shows("Wave: WAVE 32/29"), 60);
-        Assert.Equal(15 + 30 + 45, Player.TotalCoin);
+        Assert.Equal(45, Player.TotalCoin);
         NoErrors();
     }
 
