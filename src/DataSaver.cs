@@ -17,7 +17,7 @@ public class DataSaver : MonoBehaviour
 
         // Convert To Json then to bytes
         string jsonData = JsonUtility.ToJson(dataToSave, true);
-        byte[] jsonByte = Encoding.ASCII.GetBytes(jsonData);
+        byte[] jsonByte = Encoding.UTF8.GetBytes(jsonData);
 
         //Create Directory if it does not exist
         if (!Directory.Exists(Path.GetDirectoryName(tempPath)))
@@ -68,7 +68,7 @@ public class DataSaver : MonoBehaviour
         }
 
         //Convert to json string
-        string jsonData = Encoding.ASCII.GetString(jsonByte);
+        string jsonData = Encoding.UTF8.GetString(jsonByte);
 
         //Convert to Object
         object resultValue = JsonUtility.FromJson<T>(jsonData);
@@ -80,7 +80,7 @@ public class DataSaver : MonoBehaviour
         bool success = false;
 
         string tempPath = Path.Combine(Application.persistentDataPath, "data");
-        tempPath = Path.Combine(tempPath, dataFileName + ".txt");
+        tempPath = Path.Combine(tempPath, dataFileName + ".gd");
 
         //Exit if Directory or File does not exist
         if (!Directory.Exists(Path.GetDirectoryName(tempPath)))
@@ -118,7 +118,7 @@ public class DataSaver : MonoBehaviour
         T obj;
         string dataPath = Application.persistentDataPath;
         dataPath = Path.Combine(dataPath, dataFileName + ".gd");
-        if (File.Exists(Application.persistentDataPath + "/bs.gd"))
+        if (File.Exists(dataPath))
         {
             using (FileStream stream = new FileStream(dataPath, FileMode.Open))
             using (StreamReader reader = new StreamReader(stream))
@@ -128,7 +128,7 @@ public class DataSaver : MonoBehaviour
         }
         else
         {
-            return obj = ReadContents<T>("UpgradeShip");
+            return obj = default(T);
         }
 
 
