@@ -218,6 +218,7 @@ public class EditorSpawnField : MonoBehaviour, IPointerEnterHandler, IPointerExi
 		xmlData.Y = spriteWorldPos.y;
 		if (editorData == null)
 		{
+			unit.Recycle();
 			return;
 		}
 
@@ -225,6 +226,7 @@ public class EditorSpawnField : MonoBehaviour, IPointerEnterHandler, IPointerExi
 		{
 			listUnits[GetKeyFromVector(v)].Recycle();
 			listUnits.Remove(GetKeyFromVector(v));
+			unit.Recycle();
 		}
 		else
 		{

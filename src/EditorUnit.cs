@@ -98,17 +98,17 @@ public class EditorUnit : MonoBehaviour
 
 	public void AddWeapon(string w)
 	{
-		if (string.IsNullOrEmpty(w) || Weapons.ContainsKey(w))
+		if (string.IsNullOrEmpty(w) || Data.Weapons.Contains(w))
 		{
 			return;
 		}
 
-		BulletPattern b = AddBulletPattern(w);
+		BulletPattern b = Weapons.ContainsKey(w) ? Weapons[w] : AddBulletPattern(w);
 		b.BulletID = Data.BulletID;
 		b.BulletSpeed = Data.BulletSpeed;
 		b.Cooldown = Data.FireRate;
 		b.FireRate = Data.FireRate;
-		Weapons.Add(w, b);
+		Weapons[w] = b;
 		Data.Weapons.Add(w);
 		tempChild = null;
 	}
