@@ -164,7 +164,7 @@ namespace ObraNor
             }
         }
         public int targetToStopOn { get {
-                return Random.Range(0, 12);
+                return Random.Range(0, rewardCount);
             }
         }
         public void StartSpin()
