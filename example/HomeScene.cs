@@ -30,7 +30,7 @@ public static class HomeScene
         HomeUI home = Build.Add<HomeUI>(canvas.gameObject);
         Transform topBar = Build.Obj("TopBar", canvas).transform;
         Build.Set(home, ("playerCoin", Build.Text("Coins", topBar)), ("playerDiamond", Build.Text("Diamonds", topBar)),
-            ("playerStar", Build.Text("Stars", topBar)));
+            ("playerStar", Build.Text("Stars", topBar)), ("subTopBar", Build.Obj("SubTopBar", topBar)));
         LoadingScene loading = Build.Add<LoadingScene>("Loading", canvas);
         Build.Text("LoadingLabel", loading.transform, "LOADING...");
         loading.gameObject.SetActive(false);
@@ -386,6 +386,14 @@ public static class HomeScene
     }
 
     /// <summary>
+    /// A pack's button for diamonds, as its prefab holds it: PackItemBuy wires the press.
+    /// </summary>
+    private static void PackButton(string name, Transform parent, string label)
+    {
+        Build.Text(name + "Label", Build.Add<UIButtonSimple>(name, parent).transform, label);
+    }
+
+    /// <summary>
     /// The shop's items, indexed by ProductID as IAPManager reads them: diamonds for money (tab 0),
     /// gold for diamonds (tab 1), packs for money or diamonds (tab 3).
     /// </summary>
@@ -398,14 +406,14 @@ public static class HomeScene
         {
             int id = i;
             items[i] = Item(tabs[0].transform, Pack.Diamond, diamonds[i], prices[i], 10 * diamonds[i] / 20, popup, shop);
-            Build.Add<UIButtonSimple>(Build.Button("BtnBuy", items[i].transform, () => shop.DiamondPackID(id), "$" + prices[i]));
+            Build.Button("BtnBuy", items[i].transform, () => shop.DiamondPackID(id), "$" + prices[i]);
         }
         int[] gold = { 2000, 50000, 120000 };
         int[] goldPrices = { 1, 20, 45 };
         for (int i = 0; i < gold.Length; i++)
         {
             PackItemBuy item = Item(tabs[1].transform, Pack.Gold, gold[i], goldPrices[i], 0, popup, shop);
-            Build.Button("BtnBuy", item.transform, item.BtnBuy_OnClick, goldPrices[i] + " DIAMONDS");
+            PackButton("BtnBuy", item.transform, goldPrices[i] + " DIAMONDS");
         }
         int[] packPrices = { 49, 29, 59, 149, 199, 499, 39, 39, 299, 299, 99, 299 };
         int[] packVip = { 150, 50, 100, 300, 400, 1000, 80, 80, 600, 600, 200, 600 };
@@ -413,7 +421,7 @@ public static class HomeScene
         {
             int id = (int)pack + 7;
             PackItemBuy item = items[id] = Item(tabs[3].transform, pack, 0, packPrices[id - 9], packVip[id - 9], popup, shop);
-            Build.Button("BtnBuyWithDiamonds", item.transform, item.BtnBuy_OnClick, packPrices[id - 9] + " DIAMONDS");
+            PackButton("BtnBuyWithDiamonds", item.transform, packPrices[id - 9] + " DIAMONDS");
             if (id <= (int)ProductID.PRODUCT_RocketBigPack)
             {
                 Build.Button("BtnBuyInStore", item.transform, () => shop.BtnBuy_OnClick(id), "BUY");

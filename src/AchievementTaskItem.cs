@@ -14,11 +14,11 @@ public class AchievementTaskItem : MonoBehaviour
         {
             Achievement.Instance.notiCount--;
             Achievement.Instance.SetNoti();
-            Achievement.Instance.coinRevPopup.SetUp("1", 1);
+            Achievement.Instance.coinRevPopup.SetUp(diamondTxt.text, 1);
             Achievement.Instance.coinRevPopup.ShowUp();
             int index = transform.GetSiblingIndex();
-            Achievement.Instance.NextLevel(index);
             DataController.Instance.Player.TotalDiamond += int.Parse(diamondTxt.text);
+            Achievement.Instance.NextLevel(index);
             DataController.Instance.SaveLocal();
             HomeUI.Instance.SetPlayerInfoUI();
             isEnable = false;

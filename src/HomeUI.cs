@@ -22,7 +22,7 @@ public class HomeUI : MonoBehaviour
     [SerializeField] private GameObject playerUpgrade;
     [SerializeField] private SimplePopup rateGamePopup;
 
-    private GameObject subTopBar;
+    [SerializeField] private GameObject subTopBar;
     
     public bool isNewDay;
 

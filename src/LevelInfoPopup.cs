@@ -207,7 +207,7 @@ public class LevelInfoPopup : SimplePopup {
     }
     public void OnButtonBuyYes() {
         if (!isShipTry) {
-            if (DataController.Instance.Player.TotalCoin > listPriceItem[buyId]) {
+            if (DataController.Instance.Player.TotalCoin >= listPriceItem[buyId]) {
                 DataController.Instance.Player.SpecialItems[buyId]++;
                 DataController.Instance.Player.TotalCoin -= listPriceItem[buyId];
                 Debug.Log(buyId);
@@ -226,7 +226,7 @@ public class LevelInfoPopup : SimplePopup {
             }
         }
         else {
-            if(DataController.Instance.Player.TotalCoin > 3000) {
+            if(DataController.Instance.Player.TotalCoin >= 3000) {
                 DataController.Instance.Player.NumberOfTryShip[buyIdShip]++;
                 DataController.Instance.Player.TotalCoin -= 3000;
                 HomeUI.Instance.SetPlayerInfoUI();
@@ -279,6 +279,7 @@ public class LevelInfoPopup : SimplePopup {
                 lsShipTxt[id].text = DataController.Instance.Player.NumberOfTryShip[id].ToString();
             }
             shipIdUse = 0;
+            Global.Instance.ShipIDToUse = 0;
         }
         else if (DataController.Instance.Player.NumberOfTryShip[id] == 0) {
             buyIdShip = id;

@@ -39,6 +39,8 @@ public class MainMenuUI : BaseScreenUI, IEndDragHandler, IBeginDragHandler, IDra
             screens.DOLocalMoveX(screenSize * (2 - index), 1).SetEase(Ease.InOutSine).OnComplete(() =>
             {
                 isMove = true;
+                if (currentIndex != index)
+                    MoveScreen(currentIndex);
             });
         }
     }

@@ -42,7 +42,7 @@ public class PackItemBuy : MonoBehaviour {
 
     /// <summary>
     /// The list must exist before SetPackInfo adds to it. The press listener is looked up and wired
-    /// here only when the pack is Diamond.
+    /// here for every pack but Diamond, which is bought in the store.
     /// </summary>
     private void Start()
     {
@@ -50,7 +50,7 @@ public class PackItemBuy : MonoBehaviour {
 
         SetPackInfo(itemBuy.name);
 
-        if (itemBuy.name == Pack.Diamond)
+        if (itemBuy.name != Pack.Diamond)
         {
             myButton = GetComponentInChildren<UIButtonSimple>();
             myButton.onPress.AddListener(BtnBuy_OnClick);

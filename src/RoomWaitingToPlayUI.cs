@@ -16,6 +16,7 @@ public class RoomWaitingToPlayUI : SimplePopup
     public override void ShowUp(string content = "", bool isYesNo = true, bool isStatus = false)
     {
         base.ShowUp(content, isYesNo, isStatus);
+        numPlayersLoaded = 0;
         for (int i = 0; i < NumPlayers; i++)
         {
             playerSlots[i].SetActive(true);

@@ -228,7 +228,5 @@ public class SettingPopup : SimplePopup
         // reappear.
         languagePopup.ShowUp(string.Empty, true, false);
         Hide();
-
-        SoundController.Instance.PlaySingle(UISfxController.Instance.SfxButtonSound);
     }
 }

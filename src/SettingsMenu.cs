@@ -28,6 +28,8 @@ public class SettingsMenu : MonoBehaviour
         else
         {
             isShown = true;
+            canvas.DOKill();
+            canvas.transform.DOKill();
             canvas.gameObject.SetActive(true);
             canvas.DOFade(1, 0.1f);
             canvas.transform.DOScale(1, 0.2f).SetEase(Ease.OutBack);

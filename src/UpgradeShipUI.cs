@@ -349,7 +349,7 @@ public class UpgradeShipUI : SimplePopup {
         switch (index) {
             case 0:
                 if (ShipId == 3) {
-                    if (DataController.Instance.Player.TotalCoin > 20000) {
+                    if (DataController.Instance.Player.TotalCoin >= 20000) {
                         DataController.Instance.Player.TotalCoin -= 20000;
                         DataController.Instance.Player.ShipID[3] = 1;
                         popup.ShowUp("You got ship 4 !!!  ", false, true);
@@ -377,7 +377,7 @@ public class UpgradeShipUI : SimplePopup {
                     }
                 }
                 else {
-                    if (DataController.Instance.Player.TotalCoin > 45000) {
+                    if (DataController.Instance.Player.TotalCoin >= 45000) {
                         string eventParam = '{'
                              + "buy_or_try_buy_characrer_ev_level:"
                              + currentLevel

@@ -92,12 +92,19 @@ public class WheelSpinController : SimplePopup
     private void OnEnable()
     {
         clickButton = true;
-
+        if (Instance == this)
+        {
+            StartCoroutine(TimeCownDownToNextSpin());
+            StartCoroutine(CoDotAnimate());
+        }
+        if (isSpin)
+        {
+            StartCoroutine(StartSpin());
+        }
     }
 
     private void OnDisable()
     {
-        isSpin = false;
         loop.transform.localRotation = Quaternion.EulerRotation(0, 0, 0);
     }
 
@@ -219,6 +226,9 @@ public class WheelSpinController : SimplePopup
 
         if (!isSpin && clickButton)
         {
+            int numberRan = UnityEngine.Random.Range(0, 100);
+            number = lsRate[numberRan];
+            Debug.Log("Number: " + number);
             loop.transform.localRotation = Quaternion.EulerRotation(0, 0, 0);
             curAngle = 0;
             isPrepareStop = false;
@@ -243,9 +253,6 @@ public class WheelSpinController : SimplePopup
             Achievement.Instance.SaveProcess();
             isSpin = true;
             clickButton = false;
-            int numberRan = UnityEngine.Random.Range(0, 100);
-            number = lsRate[numberRan];
-            Debug.Log("Number: " + number);
             StartCoroutine(StartSpin());
         }
     }
@@ -317,7 +324,7 @@ public class WheelSpinController : SimplePopup
 
     private float GetAngleByIndex(int Index)
     {
-        float numAngle = (Index) * 30;
+        float numAngle = (Index - 1) * 25.7f;
         return numAngle + 15;
     }
 }

@@ -117,6 +117,8 @@ public class HomeTests : HomeTest
         Assert.Contains("SelectedTab: MISSIONS", Screen());
         Assert.DoesNotContain("SelectedTab: SHOP", Screen());
         Assert.Equal(1700f, GameObject.Find("Screens").transform.localPosition.x, 1);
+        Tap("HomeUI.HideTopBar");
+        Assert.Null(GameObject.Find("SubTopBar"));
         NoErrors();
     }
 
@@ -183,6 +185,11 @@ public class HomeTests : HomeTest
         Assert.Equal("Ship4", GameObject.Find("ShipIcon").GetComponent<UnityEngine.UI.Image>().sprite.name);
         Assert.DoesNotContain("BuyPopupMessage", Screen());
         Assert.Contains("Coins: 200", Screen());
+
+        // Deselecting the try ship gives its try back, and the first ship flies again.
+        Tap("LevelInfoPopup.OnButtonShipOnclick", 3);
+        Assert.Contains("TryShip4Count: 1", Screen());
+        Assert.Equal(0, Global.Instance.ShipIDToUse);
         NoErrors();
     }
 
@@ -317,6 +324,14 @@ public class HomeTests : HomeTest
         Tap(Nth<GiftReceivePopup>("ShopPopup") + ".OnButtonYes");
         Assert.Contains("Coins: 0", Screen());
         Assert.Contains("Diamonds: 61", Screen());
+
+        // A gold pack's own button sells it.
+        Tap("ShopUI.OnButtonTab", 1);
+        Tap(Nth<UIButtonSimple>("BtnBuy") + ".OnPointerClick");
+        Assert.Contains("ShopPopupMessage: Would you want to buy :       2000 Gold", Screen());
+        Tap(Nth<GiftReceivePopup>("ShopPopup") + ".OnButtonYes");
+        Assert.Contains("Coins: 2,000", Screen());
+        Assert.Contains("Diamonds: 60", Screen());
         NoErrors();
     }
 
@@ -433,6 +448,20 @@ public class HomeTests : HomeTest
         Assert.True(ShownUntilGameLoads("Rival2: RIVAL 2 READY"));
         Assert.Equal("Game", Scene);
         Assert.Equal(2, Global.Instance.NumPvpPlayers);
+
+        // Left while rivals load, the search starts afresh.
+        Restart();
+        Tap("CampaignScreen.OnButtonPVP");
+        Wait(0.5f);
+        Tap("PvpPopup.On1vs2Button");
+        WaitUntil(() => Screen("PvpPopup").Contains("READY"), 5);
+        Tap("PvpPopup.OnButtonBack");
+        Wait(0.5f);
+        Tap("CampaignScreen.OnButtonPVP");
+        Wait(0.5f);
+        Tap("PvpPopup.On1vs1Button");
+        WaitUntil(() => Scene == "Game", 5);
+        Assert.Equal(1, Global.Instance.NumPvpPlayers);
 
         Restart();
         Tap("CampaignScreen.OnButtonPVP");
