@@ -41,6 +41,20 @@ public class EditorTests : GameTest
         Tap("EditorCollectionUnit#" + unit + ".OnPointerClick");
     }
 
+    /// <summary>
+    /// Starts the game again and plays the seventh level, as saved, from the stage map.
+    /// </summary>
+    private void PlaySavedLevelSeven()
+    {
+        Restart();
+        Wait(1);
+        Tap("CampaignScreen.OnButtonStage");
+        Wait(0.5f);
+        Tap("UIButtonSimple#6.OnPointerClick");
+        Assert.Contains("LEVEL 1-7", Screen("LevelInfoPopup"));
+        Tap("LevelInfoPopup.OnPlay");
+    }
+
     private static int Active<T>() where T : Component
     {
         return Object.FindObjectsOfType<T>().Count(c => c.gameObject.activeInHierarchy);
@@ -169,13 +183,7 @@ public class EditorTests : GameTest
             Assert.Equal(saved, Units());
             NoErrors();
 
-            Restart();
-            Wait(1);
-            Tap("CampaignScreen.OnButtonStage");
-            Wait(0.5f);
-            Tap("UIButtonSimple#6.OnPointerClick");
-            Assert.Contains("LEVEL 1-7", Screen("LevelInfoPopup"));
-            Tap("LevelInfoPopup.OnPlay");
+            PlaySavedLevelSeven();
             Wait(3);
             Assert.Contains("Wave: WAVE 1/1", Screen());
             Assert.Equal(new[] { "Enemy01 dive", "Enemy01 dive" }, UnitController.Instance.ListAllUnits.Select(u => u.name + " " + u.Data.MovePattern));
@@ -220,12 +228,7 @@ public class EditorTests : GameTest
         try
         {
             Tap("WavePatternEditor.OnSaveWave", 7, 1);
-            Restart();
-            Wait(1);
-            Tap("CampaignScreen.OnButtonStage");
-            Wait(0.5f);
-            Tap("UIButtonSimple#6.OnPointerClick");
-            Tap("LevelInfoPopup.OnPlay");
+            PlaySavedLevelSeven();
             Wait(1.2f);
             Assert.Equal(new[] { "Dive 0", "dive 4", "dive 0" }, UnitController.Instance.ListAllUnits.Select(u => u.Data.MovePattern + " " + u.Data.MoveDuration));
             Assert.Equal(1.5f, Resources.Load<DG.Tweening.DOTweenPath>("MovePatterns/dive").duration);
