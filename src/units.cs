@@ -82,7 +82,7 @@ public class UnitController : MonoBehaviour
         }
         squadMoveDelay = 1f;
         squadMovementSequence.Kill(true);
-        SquadField.transform.localPosition = Vector2.zero;
+        SquadField.localPosition = Vector2.zero;
 
         yield return new WaitForSeconds(delay);
 
@@ -91,7 +91,7 @@ public class UnitController : MonoBehaviour
         for (int i = 0; i < levelData[currentWave].Units.Length; i++)
         {
             var unit = ObjectPool.Spawn<BaseUnit>(levelData[currentWave].Units[i].SpawnName, (levelData[currentWave].Units[i].SquadState == 1) ? SquadField : SpawnField);
-            (unit).gameObject.layer = LayerMask.NameToLayer("EnemyUnit");
+            unit.gameObject.layer = LayerMask.NameToLayer("EnemyUnit");
             unit.SetUpData(levelData[currentWave].Units[i]);
             unit.transform.position = new Vector3(Instance.levelData[currentWave].Units[i].X, Instance.levelData[currentWave].Units[i].Y);
             unit.followDelay = lsFollow[UnityEngine.Random.Range(0, 3)];
@@ -129,12 +129,7 @@ public class UnitController : MonoBehaviour
             UpdateObjectCount(1);
             if (movePatterns.ContainsKey(levelData[currentWave].Units[i].MovePattern))
             {
-           
-                DOTweenPath test = movePatterns[levelData[currentWave].Units[i].MovePattern];                          
-                DOTweenPath dotpath = movePatterns[levelData[currentWave].Units[i].MovePattern].gameObject.GetComponent<DOTweenPath>();
-
-
-                dotpath = test;
+                DOTweenPath dotpath = movePatterns[levelData[currentWave].Units[i].MovePattern];
                 float patternDuration = dotpath.duration;
 
                 if (levelData[currentWave].Units[i].MoveDuration > 0)
@@ -146,7 +141,6 @@ public class UnitController : MonoBehaviour
             }
         }
 
-        DropRule rule = new DropRule();
         if (!string.IsNullOrEmpty(levelData[currentWave].DropRules))
         {
             var droprule = levelData[currentWave].DropRules.Split(',');
@@ -401,7 +395,7 @@ public class UnitController : MonoBehaviour
         if ((IsStageClear()) && (int)GameController.Instance.State == (int)GameState.IsPlaying)
         {
             SquadField.DOKill();
-            SquadField.transform.localPosition = Vector3.zero;
+            SquadField.localPosition = Vector3.zero;
             numUnitsDestroyed = 0;
             GameController.Instance.NextWave();
         }
@@ -422,7 +416,7 @@ public class UnitController : MonoBehaviour
         if (isStartWithPowerMax && (Global.Instance.Type != GameType.Boss))
         {
             ItemUpgrade item = ObjectPool.Spawn<ItemUpgrade>(PowerUp.PowerMax.ToString(), SpawnField);
-               item.transform.position = t.transform.position;
+            item.transform.position = t.position;
             item.Activate();
             isStartWithPowerMax = false;
             return;
@@ -437,7 +431,7 @@ public class UnitController : MonoBehaviour
                 Debug.Log(power.ToString());
                 DataController.Instance.Player.SpecialItemsUsed[i]--;
                 ItemUpgrade item = ObjectPool.Spawn<ItemUpgrade>(power.ToString(), SpawnField);
-                item.transform.position = t.transform.position;
+                item.transform.position = t.position;
                 item.Activate();
                 DataController.Instance.SaveLocal();
                 Achievement.Instance.AchievementProcessing[10] += 1;
@@ -458,7 +452,7 @@ public class UnitController : MonoBehaviour
                 if (percentage < (float)20)
                 {
                     ItemUpgrade item = ObjectPool.Spawn<ItemUpgrade>(PowerUp.BulletUpgrade.ToString(), SpawnField);
-                    item.transform.position = t.transform.position;
+                    item.transform.position = t.position;
                     item.Activate();
                 }
             }
@@ -467,14 +461,14 @@ public class UnitController : MonoBehaviour
                 if (percentage < (float)5)
                 {
                     ItemUpgrade item = ObjectPool.Spawn<ItemUpgrade>(PowerUp.BulletUpgrade.ToString(), SpawnField);
-                    item.transform.position = t.transform.position;
+                    item.transform.position = t.position;
                     item.Activate();
                 }
             }
             else if (percentage < (float)1)
             {
                 ItemUpgrade item = ObjectPool.Spawn<ItemUpgrade>(PowerUp.BulletUpgrade.ToString(), SpawnField);
-                item.transform.position = t.transform.position;
+                item.transform.position = t.position;
                 item.Activate();
             }
 
@@ -484,7 +478,7 @@ public class UnitController : MonoBehaviour
             {
                 ItemShip item = ObjectPool.Spawn<ItemShip>("ItemShip", SpawnField);
                 item.Value = UnityEngine.Random.Range(0, 3);
-                item.transform.position = t.transform.position;
+                item.transform.position = t.position;
                 item.Activate();
             }
             else if (percentage < (float)13)
@@ -493,7 +487,7 @@ public class UnitController : MonoBehaviour
                 {
                     ItemShip item = ObjectPool.Spawn<ItemShip>("ItemShip", SpawnField);
                     item.Value = 3;
-                    item.transform.position = t.transform.position;
+                    item.transform.position = t.position;
                     item.Activate();
                 }
             }
@@ -505,7 +499,7 @@ public class UnitController : MonoBehaviour
                     {
                         ItemShip item = ObjectPool.Spawn<ItemShip>("ItemShip", SpawnField);
                         item.Value = UnityEngine.Random.Range(3, 5);
-                        item.transform.position = t.transform.position;
+                        item.transform.position = t.position;
                         item.Activate();
                     }
                 }
