@@ -44,7 +44,7 @@ public class UnitController : MonoBehaviour
         isStartWithPowerMax = VipReward.isStartWithMaxPower;
         ListAllUnits = new List<BaseUnit>();
         HDScreen = 0.6666667f;
-        CurrentScreen = (float)Screen.width / (float)Screen.height;
+        CurrentScreen = (float)Screen.width / Screen.height;
         Global.Instance.isBoss = false;
     }
 
@@ -271,7 +271,7 @@ public class UnitController : MonoBehaviour
             yield return null;
         }
         yield return new WaitForSeconds(squadMoveDelay);
-        if ((int)GameController.Instance.State != (int)GameState.IsPlaying)
+        if (GameController.Instance.State != GameState.IsPlaying)
         {
             yield break;
         }
@@ -392,7 +392,7 @@ public class UnitController : MonoBehaviour
 
     public void CheckStageState()
     {
-        if ((IsStageClear()) && (int)GameController.Instance.State == (int)GameState.IsPlaying)
+        if (IsStageClear() && GameController.Instance.State == GameState.IsPlaying)
         {
             SquadField.DOKill();
             SquadField.localPosition = Vector3.zero;
@@ -449,7 +449,7 @@ public class UnitController : MonoBehaviour
             float percentage = UnityEngine.Random.Range(0.0f, 100.0f);
             if (SamplePlayer.UpgradeCount < 4)
             {
-                if (percentage < (float)20)
+                if (percentage < 20)
                 {
                     ItemUpgrade item = ObjectPool.Spawn<ItemUpgrade>(PowerUp.BulletUpgrade.ToString(), SpawnField);
                     item.transform.position = t.position;
@@ -458,14 +458,14 @@ public class UnitController : MonoBehaviour
             }
             else if (SamplePlayer.UpgradeCount < 8)
             {
-                if (percentage < (float)5)
+                if (percentage < 5)
                 {
                     ItemUpgrade item = ObjectPool.Spawn<ItemUpgrade>(PowerUp.BulletUpgrade.ToString(), SpawnField);
                     item.transform.position = t.position;
                     item.Activate();
                 }
             }
-            else if (percentage < (float)1)
+            else if (percentage < 1)
             {
                 ItemUpgrade item = ObjectPool.Spawn<ItemUpgrade>(PowerUp.BulletUpgrade.ToString(), SpawnField);
                 item.transform.position = t.position;
@@ -474,14 +474,14 @@ public class UnitController : MonoBehaviour
 
             // Drop ship
             percentage = UnityEngine.Random.Range(0, (100 * levelData.Count));
-            if (percentage < (float)10)
+            if (percentage < 10)
             {
                 ItemShip item = ObjectPool.Spawn<ItemShip>("ItemShip", SpawnField);
                 item.Value = UnityEngine.Random.Range(0, 3);
                 item.transform.position = t.position;
                 item.Activate();
             }
-            else if (percentage < (float)13)
+            else if (percentage < 13)
             {
                 if (DataController.Instance.Player.PlayerAircrafts.Count > 3)
                 {
@@ -491,7 +491,7 @@ public class UnitController : MonoBehaviour
                     item.Activate();
                 }
             }
-            else if (percentage < (float)14)
+            else if (percentage < 14)
             {
                 if (DataController.Instance.Player.PlayerAircrafts.Count > 3)
                 {
