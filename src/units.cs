@@ -56,10 +56,10 @@ public class UnitController : MonoBehaviour
 
     public void LoadMovePatterns()
     {
-        var temp = Resources.LoadAll<DOTweenPath>("MovePatterns/");
-        for (int i = 0; i < temp.Length; i++)
+        var patterns = Resources.LoadAll<DOTweenPath>("MovePatterns/");
+        for (int i = 0; i < patterns.Length; i++)
         {
-            movePatterns.Add(temp[i].name, temp[i]);
+            movePatterns.Add(patterns[i].name, patterns[i]);
         }
         ListSquadUnits = new List<BaseUnit>();
         ListFreeUnits = new List<BaseUnit>();
@@ -146,12 +146,12 @@ public class UnitController : MonoBehaviour
             var droprule = levelData[currentWave].DropRules.Split(',');
             for (int i = 0; i < droprule.Length; i++)
             {
-                DropRule tmp = new DropRule();
-                var tmpVar = droprule[i].Split('-');
-                tmp.Goal = int.Parse(tmpVar[0]);
-                tmp.Type = int.Parse(tmpVar[1]);
-                tmp.Item = int.Parse(tmpVar[2]);
-                listDropRules.Add(tmp);
+                DropRule rule = new DropRule();
+                var fields = droprule[i].Split('-');
+                rule.Goal = int.Parse(fields[0]);
+                rule.Type = int.Parse(fields[1]);
+                rule.Item = int.Parse(fields[2]);
+                listDropRules.Add(rule);
             }
         }
 
@@ -219,24 +219,24 @@ public class UnitController : MonoBehaviour
         StartCoroutine(CoSpawnMeteorites(data, delay, 0, origin, direction));
     }
 
-    IEnumerator CoSpawnMeteorites(XMLLevel data, float delay, int count, int direction, Vector2 force)
+    IEnumerator CoSpawnMeteorites(XMLLevel data, float delay, int count, int origin, Vector2 force)
     {
         yield return new WaitForSeconds(delay);
         Meteorite meteor = ObjectPool.Spawn<Meteorite>("Meteorite", SpawnField);
         int rand = UnityEngine.Random.Range(0, 10);
         float newsize = UnityEngine.Random.Range(0.5f, 1.5f);
         meteor.HP = newsize * (data.HPBase);
-        if (direction == 0)
+        if (origin == 0)
         {
             meteor.transform.position = new Vector3((UIController.ScreenSize.x / 2) - UnityEngine.Random.Range(0f, UIController.ScreenSize.x), Constants.CameraSize + 1f);
         }
         else if (rand >= 5)
         {
-            meteor.transform.position = new Vector3(direction * ((UIController.ScreenSize.x / 2) + 1f), Constants.CameraSize - UnityEngine.Random.Range(0f, Constants.CameraSize * 2));
+            meteor.transform.position = new Vector3(origin * ((UIController.ScreenSize.x / 2) + 1f), Constants.CameraSize - UnityEngine.Random.Range(0f, Constants.CameraSize * 2));
         }
         else
         {
-            meteor.transform.position = new Vector3(direction * ((UIController.ScreenSize.x / 2) - UnityEngine.Random.Range(0f, (UIController.ScreenSize.x) / 2)), Constants.CameraSize + 1f);
+            meteor.transform.position = new Vector3(origin * ((UIController.ScreenSize.x / 2) - UnityEngine.Random.Range(0f, (UIController.ScreenSize.x) / 2)), Constants.CameraSize + 1f);
         }
 
         meteor.Activate(force, newsize);
@@ -248,7 +248,7 @@ public class UnitController : MonoBehaviour
             isFullySpawned = true;
             yield break;
         }
-        StartCoroutine(CoSpawnMeteorites(data, delay, count, direction, force));
+        StartCoroutine(CoSpawnMeteorites(data, delay, count, origin, force));
     }
 
     bool IsSquadMemberMoving()
@@ -331,18 +331,18 @@ public class UnitController : MonoBehaviour
         {
             return null;
         }
-        int temp = UnityEngine.Random.Range(0, 2);
+        int chosenList = UnityEngine.Random.Range(0, 2);
         if (ListSquadUnits.Count == 0)
         {
-            temp = 1;
+            chosenList = 1;
         }
         else if (ListFreeUnits.Count == 0)
         {
-            temp = 0;
+            chosenList = 0;
         }
-        int index = UnityEngine.Random.Range(0, (temp == 0) ? ListSquadUnits.Count : ListFreeUnits.Count);
+        int index = UnityEngine.Random.Range(0, (chosenList == 0) ? ListSquadUnits.Count : ListFreeUnits.Count);
 
-        return ((temp == 0) ? ListSquadUnits[index] : ListFreeUnits[index]);
+        return ((chosenList == 0) ? ListSquadUnits[index] : ListFreeUnits[index]);
     }
 
     public BaseUnit GetClosestUnit(Transform target = null)
