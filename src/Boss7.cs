@@ -80,7 +80,7 @@ public class Boss7 : BaseUnit
 			ItemShip item = ObjectPool.Spawn<ItemShip>("ItemShip", UnitController.Instance.SpawnField);
 
 			item.Value = Random.Range(0, 3);//0 -> 2
-			item.transform.position = t.transform.position;
+			item.transform.position = t.position;
 			item.Activate();
 
 		}
@@ -91,7 +91,7 @@ public class Boss7 : BaseUnit
 				ItemShip item = ObjectPool.Spawn<ItemShip>("ItemShip", UnitController.Instance.SpawnField);
 
 				item.Value = Random.Range(3, 5);//3 -> 4
-				item.transform.position = t.transform.position;
+				item.transform.position = t.position;
 				item.Activate();
 			}
 		}
