@@ -28,7 +28,7 @@ public class MultiplayController : MonoBehaviour
 
         bool forceTypeAll = sample == 1; //if sample =1 all player has same type, 0 then all players have different types
         int playerType = 0;
-        bool type = forceTypeAll;
+        bool anyTypeOne = forceTypeAll;
 
         for (int i = 0; i < Global.Instance.NumPvpPlayers; i++)
         {
@@ -36,14 +36,14 @@ public class MultiplayController : MonoBehaviour
             //Set Type            
             if (!forceTypeAll)
             {
-                if (i == Global.Instance.NumPvpPlayers - 1 && !type)
+                if (i == Global.Instance.NumPvpPlayers - 1 && !anyTypeOne)
                 {
                     Players[i].SetUp(1, playerData);
                 }
                 else
                 {
                     playerType = UnityEngine.Random.Range(0, 2);
-                    type = type || playerType == 1;
+                    anyTypeOne = anyTypeOne || playerType == 1;
                     Players[i].SetUp(playerType, playerData);
                 }
             }
