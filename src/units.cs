@@ -225,7 +225,7 @@ public class UnitController : MonoBehaviour
         Meteorite meteor = ObjectPool.Spawn<Meteorite>("Meteorite", SpawnField);
         int rand = UnityEngine.Random.Range(0, 10);
         float newsize = UnityEngine.Random.Range(0.5f, 1.5f);
-        meteor.HP = newsize * (data.HPBase);
+        meteor.HP = newsize * data.HPBase;
         if (origin == 0)
         {
             meteor.transform.position = new Vector3((UIController.ScreenSize.x / 2) - UnityEngine.Random.Range(0f, UIController.ScreenSize.x), Constants.CameraSize + 1f);
@@ -236,7 +236,7 @@ public class UnitController : MonoBehaviour
         }
         else
         {
-            meteor.transform.position = new Vector3(origin * ((UIController.ScreenSize.x / 2) - UnityEngine.Random.Range(0f, (UIController.ScreenSize.x) / 2)), Constants.CameraSize + 1f);
+            meteor.transform.position = new Vector3(origin * ((UIController.ScreenSize.x / 2) - UnityEngine.Random.Range(0f, UIController.ScreenSize.x / 2)), Constants.CameraSize + 1f);
         }
 
         meteor.Activate(force, newsize);
@@ -403,7 +403,7 @@ public class UnitController : MonoBehaviour
 
     bool IsStageClear()
     {
-        return (isFullySpawned) && ((ListFreeUnits.Count + ListSquadUnits.Count + MeteoriteCount) == 0);
+        return isFullySpawned && ((ListFreeUnits.Count + ListSquadUnits.Count + MeteoriteCount) == 0);
     }
 
     // Drop PowerUp 
