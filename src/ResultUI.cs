@@ -36,7 +36,7 @@ public class ResultUI : SimplePopup
         this.state = state;
         txtLevel.text = "Level " + level;
 
-        btnNext.gameObject.SetActive(false);
+        btnNext.SetActive(false);
         btnReplay.SetActive(false);
         Home.SetActive(false);
 
@@ -145,7 +145,7 @@ public class ResultUI : SimplePopup
                 {
                     if (state == GameState.Win)
                     {
-                        btnNext.gameObject.SetActive(true);
+                        btnNext.SetActive(true);
                     }
                     else
                     {

@@ -21,7 +21,7 @@ public class TouchPad : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
     /// </summary>
     public void OnDrag(PointerEventData eventData)
     {
-        Player.transform.position += TouchCamera.ScreenToWorldPoint(eventData.position) - lastPos;
+        Player.position += TouchCamera.ScreenToWorldPoint(eventData.position) - lastPos;
         lastPos = TouchCamera.ScreenToWorldPoint(eventData.position);
     }
     public void OnDrop(PointerEventData eventData)
