@@ -154,7 +154,7 @@ public class BulletPattern : MonoBehaviour
 
 		startTime = Time.realtimeSinceStartup;
 
-		int order = ShotStartOrder;
+		int order;
 		int numBullets = TotalBullets;
 		int numSimulNoZeroOrderBullets = NumSimultaneousBullets % 2 == 1 ? NumSimultaneousBullets - 1 : NumSimultaneousBullets;
 
@@ -164,13 +164,8 @@ public class BulletPattern : MonoBehaviour
 
 		if (ShotStartSide == 0)
 		{
-			order = ShotStartSide * NumSimultaneousBullets / 2;
-
 			for (int i = 0; i < numBullets; i += numSimulNoZeroOrderBullets)
 			{
-				order = i % 2 == 0 ? 1 : -1;
-				order *= 1 + i / 2;
-
 				int quantity = 0;
 				if (i < numBullets - numSimulNoZeroOrderBullets)
 				{
