@@ -88,7 +88,6 @@ public class PlayerAircraft : BaseUnit
 
     public void Activate(PlayerAircraftData aircraft)
     {
-        Aircraft = aircraft;
         // The data is rebuilt from the serialized fields, and UpgradeShip then swaps in the damage
         // table for the chosen ship.
         Aircraft = new PlayerAircraftData()
@@ -371,7 +370,6 @@ public class PlayerAircraft : BaseUnit
 
         MaxUpgrade = Global.Instance.LevelShip[value];
 
-        Aircraft.MaxUpgrade = 17;
         // Each case sets the lights, the damage table and the rates, then calls StopFire and Fire
         // so the new bullet and rate take effect. Ships 3 and 4 have 15 missile rates: levels 16
         // and 17 use the last.
