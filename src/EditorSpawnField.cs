@@ -179,11 +179,11 @@ public class EditorSpawnField : MonoBehaviour, IPointerEnterHandler, IPointerExi
 
 						editPointers.Clear();
 						SelectedUnits.Clear();
-						Image image2 = ObjectPool.Spawn<Image>("EditPointer", pointer.transform.parent);
-						image2.transform.localPosition = v;
+						Image editPointer = ObjectPool.Spawn<Image>("EditPointer", pointer.transform.parent);
+						editPointer.transform.localPosition = v;
 						SelectedUnits.Add(listUnits[key]);
 						WavePatternEditor.Instance.OnEditUnitSelected(listUnits[key]);
-						editPointers.Add(key, image2);
+						editPointers.Add(key, editPointer);
 					}
 				}
 			}
@@ -239,8 +239,8 @@ public class EditorSpawnField : MonoBehaviour, IPointerEnterHandler, IPointerExi
 	{
 		Text movePoint = ObjectPool.Spawn<Text>("EditorMovePoint", spawnField);
 		movePoint.text = id;
-		Vector2 ul = UIController.Instance.WorldToPixelPos(worldPos) - new Vector2(0, spawnField.sizeDelta.y / 2f);
-		movePoint.transform.localPosition = ul;
+		Vector2 pixelPos = UIController.Instance.WorldToPixelPos(worldPos) - new Vector2(0, spawnField.sizeDelta.y / 2f);
+		movePoint.transform.localPosition = pixelPos;
 		listMovePoints.Add(movePoint);
 	}
 

@@ -66,13 +66,13 @@ public class EditorUnit : MonoBehaviour
 
 	public void SetUp(EditorCollectionUnit editorData, XMLUnit xmlData, Color avaColor)
 	{
-		string[] temp = xmlData.Weapons.Split(',');
+		string[] names = xmlData.Weapons.Split(',');
 		List<string> weapons = new List<string>();
-		for (int i = 0; i < temp.Length; i++)
+		for (int i = 0; i < names.Length; i++)
 		{
-			if (!string.IsNullOrEmpty(temp[i]))
+			if (!string.IsNullOrEmpty(names[i]))
 			{
-				weapons.Add(temp[i]);
+				weapons.Add(names[i]);
 			}
 		}
 
