@@ -128,7 +128,7 @@ public class DataSaver : MonoBehaviour
         }
         else
         {
-            return obj = default(T);
+            return default(T);
         }
 
 

@@ -29,7 +29,7 @@ public class EditorCollectionUnit : MonoBehaviour, IPointerDownHandler, IPointer
         Avatar.sprite = avatarSprite;
         Avatar.SetNativeSize();
         Data.SpawnName = spawnName;
-        TxtName.text = spawnName.ToString();
+        TxtName.text = spawnName;
     }
 
     public void OnPointerDown(PointerEventData eventData)
