@@ -65,7 +65,6 @@ public class UpgradeShipUI : SimplePopup {
     }
     protected override void Start() {
         base.Start();
-        int currentLevel = DataController.Instance.Data.CurrentLevel + ((int)Global.Instance.Mode + 1) * 10;
         Global.Instance.Type = GameType.Campaign;
         contentPopup.sizeDelta = new Vector2(HomeBottomBar.Instance.widthSize, contentPopup.sizeDelta.y);
         data = DataController.Instance.LocalJSON<ShipUpgradeDataList>(data, "UpgradeShip");
