@@ -62,20 +62,20 @@ public class DailyGiftIcon : MonoBehaviour
         if (dayReceive == itemID && dailyPopup.isRecvGift == 0)
         {
             var dataReward = dailyPopup.data;
-            MissonPrize temp = dataReward.MissionPrizes[itemID];
-            if (temp.reward2.name != RewardType.None.ToString())
+            MissonPrize prize = dataReward.MissionPrizes[itemID];
+            if (prize.reward2.name != RewardType.None.ToString())
             {
-                string nameRewardType = temp.reward2.name;
+                string nameRewardType = prize.reward2.name;
                 if (nameRewardType == "UpPower") nameRewardType = "PowerUp";
                 RewardType type = (RewardType)Enum.Parse(typeof(RewardType), nameRewardType);
-                coinRevPopup.SetUp(temp.reward2.number.ToString(), (int)type);
+                coinRevPopup.SetUp(prize.reward2.number.ToString(), (int)type);
                 coinRevPopup.ShowUp();
             }
             else
             {
                 string nameRewardType = "Coin";
                 RewardType type = (RewardType)Enum.Parse(typeof(RewardType), nameRewardType);
-                coinRevPopup.SetUp(temp.reward1.number.ToString(), (int)type);
+                coinRevPopup.SetUp(prize.reward1.number.ToString(), (int)type);
                 coinRevPopup.ShowUp();
             }
             SoundController.Instance.PlaySingle(UISfxController.Instance.SfxButtonSound);
