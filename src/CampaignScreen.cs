@@ -22,7 +22,7 @@ public class CampaignScreen : MonoBehaviour
     void Start()
     {
         HDScreen = 0.5625f;
-        CurrentScreen = (float)Screen.width / (float)Screen.height;
+        CurrentScreen = (float)Screen.width / Screen.height;
         for (int i = 0; i < lsButton.Length; i++)
         {
             lsButton[i].localPosition = new Vector2(lsButton[i].localPosition.x * (CurrentScreen / HDScreen), lsButton[i].localPosition.y);
