@@ -316,9 +316,9 @@ public class WheelSpinController : SimplePopup
     IEnumerator CoWinPanel()
     {
         yield return new WaitForSeconds(1);
-        winPanel.gameObject.SetActive(true);
+        winPanel.SetActive(true);
         yield return new WaitForSeconds(3);
-        winPanel.gameObject.SetActive(false);
+        winPanel.SetActive(false);
         clickButton = true;
     }
 

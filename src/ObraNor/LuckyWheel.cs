@@ -192,13 +192,13 @@ namespace ObraNor
             spinning = true;
 
             float timer = 0.0f;
-            float startAngle = wheelToRotate.transform.eulerAngles.z;
+            float startAngle = wheelToRotate.eulerAngles.z;
             maxAngle = maxAngle - startAngle;
             while (timer < time)
             {
                 //to calculate rotation
                 float angle = maxAngle * Configs.Instance.animationCurve.Evaluate(timer / time);
-                wheelToRotate.transform.eulerAngles = new Vector3(0.0f, 0.0f, angle + startAngle);
+                wheelToRotate.eulerAngles = new Vector3(0.0f, 0.0f, angle + startAngle);
                 timer += Time.deltaTime;
 
                 yield return 0;
@@ -206,7 +206,7 @@ namespace ObraNor
             }
 
             // The last frame can end before the curve reaches 1, so the final angle is set here.
-            wheelToRotate.transform.eulerAngles = new Vector3(0.0f, 0.0f, maxAngle + startAngle);
+            wheelToRotate.eulerAngles = new Vector3(0.0f, 0.0f, maxAngle + startAngle);
             UIManager.Instance.ShowReward();
 
         }
