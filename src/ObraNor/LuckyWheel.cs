@@ -63,13 +63,11 @@ namespace ObraNor
 
             lightObjs = lightsParent.GetComponentsInChildren<DotLight>();
             // lightCount reads lightObjs, so that array has to be filled first.
-            int rewards = lightCount;
-            anglePerLight = 360 / rewards;
-            var t = 0;
-            for (int i = 0; i < rewards; i++)
+            int lights = lightCount;
+            anglePerLight = 360 / lights;
+            for (int i = 0; i < lights; i++)
             {
-                lightObjs[t].transform.localEulerAngles = new Vector3(0, 0, i * -anglePerLight);
-                t++;
+                lightObjs[i].transform.localEulerAngles = new Vector3(0, 0, i * -anglePerLight);
             }
             AnimateWheel(true);
         }
