@@ -22,7 +22,7 @@ namespace DG.Tweening
         internal bool TargetDestroyed => target is UnityEngine.Object o && o == null;
 
         // Hooks for the value being tweened: capture start values, set the value at an eased position,
-        // report the distance covered (for speed-based tweens), shift for incremental loops.
+        // report the distance covered (for speed-based tweens).
         internal virtual void Startup() { }
         internal virtual void Apply(float easedPosition) { }
         internal virtual float Distance() => 0f;
