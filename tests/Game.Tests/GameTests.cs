@@ -1,5 +1,5 @@
 /*
- * The Game scene's jobs (issue 5), played from Home as the player plays them: the stage map's
+ * The Game scene's jobs, played from Home as the player plays them: the stage map's
  * level node, boss mode, endless, try and PvP lead into the round; the ship fires on its own and
  * moves by touch; the tests read the screen and the saved data.
  */
