@@ -126,21 +126,21 @@ public class VIPPopup : SimplePopup {
         SoundController.Instance.PlaySingle(UISfxController.Instance.SfxClickSound);
     }
     public void BtnClaim() {
-        string npain = string.Empty;
+        string message = string.Empty;
         if (VipIndex == DataController.Instance.Player.VIP && PlayerPrefs.GetInt("VipClaim") == 1) {
             if (VipController.instance.data.vips[VipIndex - 1].rewardItem.name == "None") {
 
-                npain = string.Concat("You got ",
+                message = string.Concat("You got ",
                 VipController.instance.data.vips[VipIndex - 1].rewardGold.number, " ",
                 VipController.instance.data.vips[VipIndex - 1].rewardGold.name);
             }
             else {
-                npain = string.Concat("You got ",
+                message = string.Concat("You got ",
                 VipController.instance.data.vips[VipIndex - 1].rewardItem.number, " ",
                 VipController.instance.data.vips[VipIndex - 1].rewardItem.name, " and ", VipController.instance.data.vips[VipIndex - 1].rewardGold.number, " ",
                 VipController.instance.data.vips[VipIndex - 1].rewardGold.name);
             }
-            giftRecv.ShowUp(npain, false, true);
+            giftRecv.ShowUp(message, false, true);
 
 
             giftRecv.AddOnButtonOK(OnButtonOK);
