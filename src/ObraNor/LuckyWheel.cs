@@ -171,12 +171,12 @@ namespace ObraNor
             if (!spinning)
             {
                 int target = targetToStopOn;
-                float rotationForSeconds = (360 * Configs.Instance.speedMultiplier) + (target * anglePerReward);
+                float rotationAngle = (360 * Configs.Instance.speedMultiplier) + (target * anglePerReward);
 
                 AnimateWheel(false);
                 // Slice i sits at -anglePerReward * i, so the wheel stops with slice target % rewardCount on top.
                 SelectedReward = target % rewardCount;
-                StartCoroutine(RotateWheel(Configs.Instance.duration, rotationForSeconds));
+                StartCoroutine(RotateWheel(Configs.Instance.duration, rotationAngle));
             }
         }
                
